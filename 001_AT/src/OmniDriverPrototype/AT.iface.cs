@@ -1,0 +1,7 @@
+namespace AT.UI
+{
+    public interface iResetSubscription
+    {
+        void ResetSubscription();
+    }
+}
