@@ -7,11 +7,11 @@ using System.Windows.Forms;
 using DorroTix;
 using System.Data;
 using System.Data.SqlClient;
-using Lexis.BusinessLogic;
 
 using AT.SAL;
 
 using AT.Controls;
+using ColumnStyle = AT.Controls.ColumnStyle;
 
 using Data;
 
@@ -20,7 +20,7 @@ namespace AT.UI
     /// <summary>
     /// Summary description for Verification.
     /// </summary>
-    public class Verification : AT.UI.Base, AT.Controls.iResetSubscription
+    public class Verification : AT.UI.Base, iResetSubscription
     {
         public delegate void UpdatedUI();
 
@@ -465,7 +465,7 @@ namespace AT.UI
             {
                 if (SharedResourcePool.Instance.mBarCodeReader == null)
                 {
-                    SharedResourcePool.Instance.mBarCodeReader = new LexisSymbolBarcodeReader();
+                    SharedResourcePool.Instance.mBarCodeReader = new TelbenoSymbolBarcodeReader();
                     SharedResourcePool.Instance.mBarCodeReader.Open();
 
                     SharedResourcePool.Instance.mBarCodeReader.DoScan = true;
@@ -477,7 +477,7 @@ namespace AT.UI
                 SharedResourcePool.Instance.mBarCodeReader.SetTagIdEventHandler(new Reader.CallbackFunc(OnBarcodeScanned));
 
                 //Set function that will be calld as soon as the trigger on the reader is toggled
-                SharedResourcePool.Instance.mBarCodeReader.SetTriggerEventHandler(new LexisSymbolBarcodeReader.TriggerStateCallbackFunc(OnTriggerPressed));
+                SharedResourcePool.Instance.mBarCodeReader.SetTriggerEventHandler(new TelbenoSymbolBarcodeReader.TriggerStateCallbackFunc(OnTriggerPressed));
             }
             catch (Exception)
             {

@@ -9,6 +9,7 @@ using System.Diagnostics;
 using DorroTix;
 using Data;
 using AT.Controls;
+using ColumnStyle = AT.Controls.ColumnStyle;
 using AT.SAL;
 
 namespace AT.UI
@@ -190,7 +191,7 @@ namespace AT.UI
             {
                 if (SharedResourcePool.Instance.mBarCodeReader == null)
                 {
-                    SharedResourcePool.Instance.mBarCodeReader = new LexisSymbolBarcodeReader();
+                    SharedResourcePool.Instance.mBarCodeReader = new TelbenoSymbolBarcodeReader();
                     SharedResourcePool.Instance.mBarCodeReader.Open();
                     SharedResourcePool.Instance.mBarCodeReader.DoScan = true;
                     SharedResourcePool.Instance.mBarCodeReader.OpenScanner();
@@ -200,7 +201,7 @@ namespace AT.UI
                 SharedResourcePool.Instance.mBarCodeReader.SetTagIdEventHandler(new Reader.
                 CallbackFunc(OnBarcodeScanned));
                 SharedResourcePool.Instance.mBarCodeReader.SetTriggerEventHandler(new
-                LexisSymbolBarcodeReader.TriggerStateCallbackFunc(OnTriggerPressed));
+                TelbenoSymbolBarcodeReader.TriggerStateCallbackFunc(OnTriggerPressed));
             }
             catch (Exception ex)
             {

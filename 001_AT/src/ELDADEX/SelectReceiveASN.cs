@@ -11,6 +11,7 @@ namespace AT.UI
 	using System.Data;
 	using AT.SAL;
 	using AT.Controls;
+	using ColumnStyle = AT.Controls.ColumnStyle;
 	using Data;
 	
 	#endregion Using Directives
@@ -661,7 +662,7 @@ namespace AT.UI
 			{
 				if(SharedResourcePool.Instance.mBarCodeReader==null)
 				{
-					SharedResourcePool.Instance.mBarCodeReader=new DorroTix.LexisSymbolBarcodeReader();
+					SharedResourcePool.Instance.mBarCodeReader=new DorroTix.TelbenoSymbolBarcodeReader();
 					SharedResourcePool.Instance.mBarCodeReader.Open();  //open the reader connection
 					SharedResourcePool.Instance.mBarCodeReader.DoScan=true;
 					SharedResourcePool.Instance.mBarCodeReader.OpenScanner();
@@ -670,7 +671,7 @@ namespace AT.UI
 				//if the user chnage parameters, this should be changed accordingly.
 				SharedResourcePool.Instance.mBarCodeReader.Attenuation=Convert.ToInt32(SharedResourcePool.Instance.ConfigManager.ReadAttenuation);
 				SharedResourcePool.Instance.mBarCodeReader.SetTagIdEventHandler(new DorroTix.Reader.CallbackFunc(this.OnBarcodeScanned)); //event that hold scanned barcode
-				SharedResourcePool.Instance.mBarCodeReader.SetTriggerEventHandler(new DorroTix.LexisSymbolBarcodeReader.TriggerStateCallbackFunc(this.OnTriggerPressed));  //event that hold the Trigger 
+				SharedResourcePool.Instance.mBarCodeReader.SetTriggerEventHandler(new DorroTix.TelbenoSymbolBarcodeReader.TriggerStateCallbackFunc(this.OnTriggerPressed));  //event that hold the Trigger 
 			}
 			catch(Exception){}
 		}
@@ -702,7 +703,7 @@ namespace AT.UI
 			{
 				// these source gets rid of the onbarcode event before unloading the page.
 				SharedResourcePool.Instance.mBarCodeReader.SetTagIdEventHandler(null);
-				SharedResourcePool.Instance.mBarCodeReader.SetTriggerEventHandler(new DorroTix.LexisSymbolBarcodeReader.TriggerStateCallbackFunc(this.OnTriggerPressed));
+				SharedResourcePool.Instance.mBarCodeReader.SetTriggerEventHandler(new DorroTix.TelbenoSymbolBarcodeReader.TriggerStateCallbackFunc(this.OnTriggerPressed));
 				SharedResourcePool.Instance.mBarCodeReader.DoScan=false;
 			}
 			catch(Exception){}

@@ -8,7 +8,7 @@ namespace AT.UI
 {
     public class AutoUpdate
     {
-        private static string fullAppName = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
+        private static string fullAppName = System.Reflection.Assembly.GetExecutingAssembly().Location;
         private static string fullAppPath = Path.GetDirectoryName(fullAppName);
         private static string fullDownloadPath = @"\Storage Card\Update";
         private static string filePath;

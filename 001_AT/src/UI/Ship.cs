@@ -17,7 +17,7 @@ namespace AT.UI
     /// <summary>
     /// Start Shipping UI.
     /// </summary>
-    public class Ship : UI.Base, Data.iResetSubscription
+    public class Ship : UI.Base, iResetSubscription
     {
         #region Member Variables
         public struct ShipCaseLevel
@@ -806,14 +806,14 @@ namespace AT.UI
                 #region
                 if (Data.SharedResourcePool.Instance.mBarCodeReader == null)
                 {
-                    Data.SharedResourcePool.Instance.mBarCodeReader = new LexisSymbolBarcodeReader();
+                    Data.SharedResourcePool.Instance.mBarCodeReader = new TelbenoSymbolBarcodeReader();
                     Data.SharedResourcePool.Instance.mBarCodeReader.Open();
 
                     Data.SharedResourcePool.Instance.mBarCodeReader.DoScan = true;
                     Data.SharedResourcePool.Instance.mBarCodeReader.OpenScanner();
                 }
                 Data.SharedResourcePool.Instance.mBarCodeReader.SetTagIdEventHandler(new Reader.CallbackFunc(OnBarcodeScanned));
-                Data.SharedResourcePool.Instance.mBarCodeReader.SetTriggerEventHandler(new LexisSymbolBarcodeReader.TriggerStateCallbackFunc(OnTriggerPressed));
+                Data.SharedResourcePool.Instance.mBarCodeReader.SetTriggerEventHandler(new TelbenoSymbolBarcodeReader.TriggerStateCallbackFunc(OnTriggerPressed));
                 #endregion
             }
             catch (Exception ex)

@@ -3,14 +3,14 @@ using System.Net;
 using System.IO;
 using System.Collections;
 using System.Text;
-using AT.Data;
+using Data;
 
 namespace AT.SAL
 {
     public class ReplaceHandler
     {
-        private readonly string URIDistReplace = AT.Data.SharedResourcePool.Instance.URI_SERVICES + "ReplaceBottleWithBottle";
-        private readonly string URIDepoReplace = AT.Data.SharedResourcePool.Instance.URI_SERVICES + "ReplaceBottleWithBottle";
+        private readonly string URIDistReplace = Data.SharedResourcePool.Instance.URI_SERVICES + "ReplaceBottleWithBottle";
+        private readonly string URIDepoReplace = Data.SharedResourcePool.Instance.URI_SERVICES + "ReplaceBottleWithBottle";
 
         public bool Complete(string pDamageBarcode, string pNewBarcode)
         {

@@ -7,8 +7,8 @@ using System.Data;
 using System.Data.Common;
 using Data;
 using DorroTix;
-using AT.Common;
 using AT.Controls;
+using ColumnStyle = AT.Controls.ColumnStyle;
 using AT.SAL;
 using System.Diagnostics;
 
@@ -232,14 +232,14 @@ namespace AT.UI
             {
                 if (SharedResourcePool.Instance.mBarCodeReader == null)
                 {
-                    SharedResourcePool.Instance.mBarCodeReader = new LexisSymbolBarcodeReader();
+                    SharedResourcePool.Instance.mBarCodeReader = new TelbenoSymbolBarcodeReader();
                     SharedResourcePool.Instance.mBarCodeReader.Open();
                     SharedResourcePool.Instance.mBarCodeReader.DoScan = true;
                     SharedResourcePool.Instance.mBarCodeReader.OpenScanner();
                 }
 
                 SharedResourcePool.Instance.mBarCodeReader.SetTagIdEventHandler(new Reader.CallbackFunc(OnBarcodeScanned));
-                SharedResourcePool.Instance.mBarCodeReader.SetTriggerEventHandler(new LexisSymbolBarcodeReader.TriggerStateCallbackFunc(OnTriggerPressed));
+                SharedResourcePool.Instance.mBarCodeReader.SetTriggerEventHandler(new TelbenoSymbolBarcodeReader.TriggerStateCallbackFunc(OnTriggerPressed));
             }
             catch (Exception ex)
             {

@@ -22,7 +22,7 @@ namespace AT.UI
                 Init();
                 DrawWorkArea();
                 DrawCommandArea();
-                Invoke((MethodInvoker)SharedResourcePool.Instance.PreInitReader);
+                SharedResourcePool.Instance.PreInitReader();
 
                 if (SharedResourcePool.Instance.mLocationName == null)
                 {

@@ -1,18 +1,18 @@
 using System;
 using System.Collections;
-using AT.Data;
+using Data;
 
 namespace AT.SAL
 {
     public class DamageHandler : JRequest
     {
-        private readonly string URIVerificationCase = AT.Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyCase?format=json&casebarcode=";
-        private readonly string URIVerificationProduct = AT.Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyProduct?format=json&shcode=";
-        private readonly string URICompleteCase = AT.Data.SharedResourcePool.Instance.URI_SERVICES + "MarkCaseDamage?format=json&casebarcode=";
-        private readonly string URICompleteProduct = AT.Data.SharedResourcePool.Instance.URI_SERVICES + "MarkProductDamage?format=json&shcode=";
+        private readonly string URIVerificationCase = Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyCase?format=json&casebarcode=";
+        private readonly string URIVerificationProduct = Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyProduct?format=json&shcode=";
+        private readonly string URICompleteCase = Data.SharedResourcePool.Instance.URI_SERVICES + "MarkCaseDamage?format=json&casebarcode=";
+        private readonly string URICompleteProduct = Data.SharedResourcePool.Instance.URI_SERVICES + "MarkProductDamage?format=json&shcode=";
 
-        private readonly string URICompleteASNCase = AT.Data.SharedResourcePool.Instance.URI_SERVICES + "MarkASNCaseDamage?format=json&casebarcode=";
-        private readonly string URICompleteASNProduct = AT.Data.SharedResourcePool.Instance.URI_SERVICES + "MarkASNProductDamage?format=json&shcode=";
+        private readonly string URICompleteASNCase = Data.SharedResourcePool.Instance.URI_SERVICES + "MarkASNCaseDamage?format=json&casebarcode=";
+        private readonly string URICompleteASNProduct = Data.SharedResourcePool.Instance.URI_SERVICES + "MarkASNProductDamage?format=json&shcode=";
 
 
         public bool GetVerifyCase(string caseId, string opt)

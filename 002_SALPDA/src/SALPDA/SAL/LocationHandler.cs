@@ -2,15 +2,15 @@ using System;
 using System.Data;
 using System.Collections;
 using System.IO;
-using AT.Data;
+using Data;
 
 
 namespace AT.SAL
 {
     public class LocationHandler : JRequest
     {
-        private string URISubLease = AT.Data.SharedResourcePool.Instance.URI_SERVICES + "GetNodeList";
-        private string URISubLeaseEx = AT.Data.SharedResourcePool.Instance.URI_SERVICES + "GetNodeList?format=json&location_code=";
+        private string URISubLease = Data.SharedResourcePool.Instance.URI_SERVICES + "GetNodeList";
+        private string URISubLeaseEx = Data.SharedResourcePool.Instance.URI_SERVICES + "GetNodeList?format=json&location_code=";
         
 
 
@@ -19,7 +19,7 @@ namespace AT.SAL
         {
             try
             {
-                this.URISubLease = "http://" + AT.Data.SharedResourcePool.Instance.ConfigManager.IpAddress + "/" + SharedResourcePool.Instance.HHoperatingLoc.ToLower() + AT.Data.SharedResourcePool.Instance.ConfigManager.URLPATH + "GetNodeList";
+                this.URISubLease = "http://" + Data.SharedResourcePool.Instance.ConfigManager.IpAddress + "/" + SharedResourcePool.Instance.HHoperatingLoc.ToLower() + Data.SharedResourcePool.Instance.ConfigManager.URLPATH + "GetNodeList";
                 object response = GetDetail(URISubLease);
                 DataTable dt = new DataTable();
                 dt.Columns.Add("ID");

@@ -3,15 +3,15 @@ using System.Collections;
 using System.Net;
 using System.IO;
 using System.Text;
-using AT.Data;
+using Data;
 
 namespace AT.SAL
 {
     public class LogIn : JRequest
     {
 
-        private string URILogin = AT.Data.SharedResourcePool.Instance.URI_SERVICES + "UserLogin";
-        private string URISOALogin = "http://" + AT.Data.SharedResourcePool.Instance.ServerIP + ":8001/soa-infra/services/default/UpdateService/process";
+        private string URILogin = Data.SharedResourcePool.Instance.URI_SERVICES + "UserLogin";
+        private string URISOALogin = "http://" + Data.SharedResourcePool.Instance.ServerIP + ":8001/soa-infra/services/default/UpdateService/process";
 
         //Get Role
         public string GetRoles(string searchText)

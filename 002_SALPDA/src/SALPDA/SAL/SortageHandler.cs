@@ -3,16 +3,16 @@ using System.Net;
 using System.IO;
 using System.Collections;
 using System.Text;
-using AT.Data;
+using Data;
 
 namespace AT.SAL
 {
     public class SortageHandler : JRequest
     {
         public ArrayList mShortageSHlist;
-        private readonly string URIRePack = AT.Data.SharedResourcePool.Instance.URI_SERVICES + "ASNRepackCase";
-        private readonly string URIShortInCaseDesc = AT.Data.SharedResourcePool.Instance.URI_SERVICES + "GetCaseDetails?format=json&casebarcode=";
-        private readonly string URIShortComplete = AT.Data.SharedResourcePool.Instance.URI_SERVICES + "MarkBottleShortage";
+        private readonly string URIRePack = Data.SharedResourcePool.Instance.URI_SERVICES + "ASNRepackCase";
+        private readonly string URIShortInCaseDesc = Data.SharedResourcePool.Instance.URI_SERVICES + "GetCaseDetails?format=json&casebarcode=";
+        private readonly string URIShortComplete = Data.SharedResourcePool.Instance.URI_SERVICES + "MarkBottleShortage";
 
         public bool Complete(string CaseID, string AsnID, out string Error)
         {

@@ -1,21 +1,21 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using AT.Data;
+using Data;
 
 namespace AT.SAL
 {
     public class VerificationHandler : JRequest
     {
-        private readonly string URIVerificationCase = AT.Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyCase?format=json&casebarcode=";
-        private readonly string URIVerificationProduct = AT.Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyProduct?format=json&shcode=";
-        private readonly string URIVerificationTP = AT.Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyTp?format=json&tpid=";
-        private readonly string URIVerificationIM = AT.Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyIM?format=json&Imid=";
-        private readonly string URIVerificationCSDP = AT.Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyCSDP?format=json&csdpid=";
-        private readonly string URIVerificationEP = AT.Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyEP?format=json&epid=";
-        private readonly string URIVerificationNW = AT.Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyEP?format=json&nwid=";
-        private readonly string URIVerificationID = AT.Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyIDT?format=json&Idtid=";
-        private readonly string URIVerificationOFIDT = AT.Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyOFIDT?format=json&ofidt=";
+        private readonly string URIVerificationCase = Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyCase?format=json&casebarcode=";
+        private readonly string URIVerificationProduct = Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyProduct?format=json&shcode=";
+        private readonly string URIVerificationTP = Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyTp?format=json&tpid=";
+        private readonly string URIVerificationIM = Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyIM?format=json&Imid=";
+        private readonly string URIVerificationCSDP = Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyCSDP?format=json&csdpid=";
+        private readonly string URIVerificationEP = Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyEP?format=json&epid=";
+        private readonly string URIVerificationNW = Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyEP?format=json&nwid=";
+        private readonly string URIVerificationID = Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyIDT?format=json&Idtid=";
+        private readonly string URIVerificationOFIDT = Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyOFIDT?format=json&ofidt=";
 
 
         public bool GetVerifyCase(string caseId, string opt)

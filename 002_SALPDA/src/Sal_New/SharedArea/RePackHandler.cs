@@ -4,7 +4,7 @@ using System.Data;
 using System.Text;
 using System.Net;
 using System.IO;
-using AT.SAL.Data;
+using Data;
 
 namespace AT.SAL
 {

@@ -6,7 +6,7 @@ using System.Data;
 using System.Collections;
 using System.Collections.Generic;
 
-using AT.SAL.Data;
+using Data;
 
 namespace AT.SAL
 {

@@ -6,14 +6,12 @@ using System.Data;
 using System.Diagnostics;
 using System.Collections.Generic;
 
-using Lexis.RFID.Attribute;
 using DorroTix;
-using Lexis.RteLib;
 
 using Data;
 using AT.SAL;
 using AT.Controls;
-using AT.Common;
+using ColumnStyle = AT.Controls.ColumnStyle;
 using System.Threading;
 
 namespace AT.UI
@@ -885,7 +883,7 @@ namespace AT.UI
             {
                 if (Data.SharedResourcePool.Instance.mBarCodeReader == null)
                 {
-                    Data.SharedResourcePool.Instance.mBarCodeReader = new LexisSymbolBarcodeReader();
+                    Data.SharedResourcePool.Instance.mBarCodeReader = new TelbenoSymbolBarcodeReader();
                     Data.SharedResourcePool.Instance.mBarCodeReader.Open();
                     Data.SharedResourcePool.Instance.mBarCodeReader.DoScan = true;
                     Data.SharedResourcePool.Instance.mBarCodeReader.OpenScanner();

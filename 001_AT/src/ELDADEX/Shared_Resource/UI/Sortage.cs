@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using AT.Controls;
-using Data.SharedResourcePool;
+using ColumnStyle = AT.Controls.ColumnStyle;
+using Data;
+using static Data.SharedResourcePool;
 using DorroTix;
 using System.Drawing;
 using System.Collections;
@@ -105,13 +107,13 @@ namespace AT.UI
             try
             {
                 panelSortage = new Panel();
-                Data.SharedResourcePool.SharedResourcePool.Instance.mRePackItem = new RePackItem();
-                Data.SharedResourcePool.SharedResourcePool.Instance.mRePackItemInCase = new RePackItem();
+                Data.SharedResourcePool.Instance.mRePackItem = new RePackItem();
+                Data.SharedResourcePool.Instance.mRePackItemInCase = new RePackItem();
 
-                if (Data.SharedResourcePool.SharedResourcePool.Instance.mRePackCaseDataList != null)
-                    Data.SharedResourcePool.SharedResourcePool.Instance.mRePackCaseDataList.Clear();
+                if (Data.SharedResourcePool.Instance.mRePackCaseDataList != null)
+                    Data.SharedResourcePool.Instance.mRePackCaseDataList.Clear();
                 else
-                    Data.SharedResourcePool.SharedResourcePool.Instance.mRePackCaseDataList = new List<CaseData>();
+                    Data.SharedResourcePool.Instance.mRePackCaseDataList = new List<CaseData>();
                 if (m_TagTable != null)
                 {
                     m_TagTable.Clear();
@@ -244,13 +246,13 @@ namespace AT.UI
             {
                 if (SharedResourcePool.Instance.mBarCodeReader == null)
                 {
-                    SharedResourcePool.Instance.mBarCodeReader = new DorroTix.LexisSymbolBarcodeReader();
+                    SharedResourcePool.Instance.mBarCodeReader = new DorroTix.TelbenoSymbolBarcodeReader();
                     SharedResourcePool.Instance.mBarCodeReader.Open();
                     SharedResourcePool.Instance.mBarCodeReader.DoScan = true;
                     SharedResourcePool.Instance.mBarCodeReader.OpenScanner();
                 }
                 SharedResourcePool.Instance.mBarCodeReader.SetTagIdEventHandler(new Reader.CallbackFunc(OnBarcodeScanned));
-                SharedResourcePool.Instance.mBarCodeReader.SetTriggerEventHandler(new LexisSymbolBarcodeReader.TriggerStateCallbackFunc(OnTriggerPressed));
+                SharedResourcePool.Instance.mBarCodeReader.SetTriggerEventHandler(new TelbenoSymbolBarcodeReader.TriggerStateCallbackFunc(OnTriggerPressed));
                
             }
             catch(Exception)
@@ -348,7 +350,7 @@ namespace AT.UI
                 ProductCode = string.Empty;
                 if (!mIsItemScanned)
                 {
-                    if (objSortageHandle.GetCaseItemDetail(strParm,ref ProductCode))
+                    if (objSortageHandle.GetCaseItemDetail(strParm,out ProductCode))
                     {
                         mCaseId = strParm;
                         DrawShortageItem();               
@@ -433,8 +435,8 @@ namespace AT.UI
                 base.SuspendLayout();
                 lblShipMsg.Text = "Scan item not part of shortage";
                 lblCaseId.Text = mCaseId;
-                lblEQty.Text = Data.SharedResourcePool.SharedResourcePool.Instance.mRePackItem.EQty;
-                lblSQty.Text = Data.SharedResourcePool.SharedResourcePool.Instance.mRePackItem.SQty;
+                lblEQty.Text = Data.SharedResourcePool.Instance.mRePackItem.EQty;
+                lblSQty.Text = Data.SharedResourcePool.Instance.mRePackItem.SQty;
                 btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
                 btnSubmit.Location = new Point(Screen.PrimaryScreen.Bounds.X + btnBack.Size.Width, Screen.PrimaryScreen.WorkingArea.Height - btnSubmit.Height);
                 btnSubmit.Visible = true;
@@ -633,8 +635,8 @@ namespace AT.UI
         {
             try
             {
-                lblEQty.Text = Data.SharedResourcePool.SharedResourcePool.Instance.mRePackItem.EQty;
-                lblSQty.Text = Data.SharedResourcePool.SharedResourcePool.Instance.mRePackItemInCase.SQty;
+                lblEQty.Text = Data.SharedResourcePool.Instance.mRePackItem.EQty;
+                lblSQty.Text = Data.SharedResourcePool.Instance.mRePackItemInCase.SQty;
             }
             catch (Exception)
             {
@@ -703,7 +705,7 @@ namespace AT.UI
                     objSortageHandle.mShortageSHlist.Remove(mASNID);
                 }
                 string msg = string.Empty;
-                if (objSortageHandle.Complete(mCaseId,mASNID,ref msg))
+                if (objSortageHandle.Complete(mCaseId,mASNID,out msg))
                     NavigateToNextFrm();
                 else
                 {

@@ -10,6 +10,7 @@ using System.Threading;
 using Microsoft.Win32;
 using DorroTix;
 using AT.Controls;
+using ColumnStyle = AT.Controls.ColumnStyle;
 using AT.SAL;
 using Data;
 
@@ -611,7 +612,7 @@ namespace AT.UI
             {
                 if (SharedResourcePool.Instance.mBarCodeReader == null)
                 {
-                    SharedResourcePool.Instance.mBarCodeReader = new LexisSymbolBarcodeReader();
+                    SharedResourcePool.Instance.mBarCodeReader = new TelbenoSymbolBarcodeReader();
                     SharedResourcePool.Instance.mBarCodeReader.Open();
                     SharedResourcePool.Instance.mBarCodeReader.DoScan = true;
                     SharedResourcePool.Instance.mBarCodeReader.OpenScanner();
@@ -620,7 +621,7 @@ namespace AT.UI
                 SharedResourcePool.Instance.mBarCodeReader.Attenuation = Convert.ToInt32(SharedResourcePool.Instance.ConfigManager.ReadAttenuation);
 
                 SharedResourcePool.Instance.mBarCodeReader.SetTagIdEventHandler(new Reader.CallbackFunc(OnBarcodeScanned));
-                SharedResourcePool.Instance.mBarCodeReader.SetTriggerEventHandler(new LexisSymbolBarcodeReader.TriggerStateCallbackFunc(OnTriggerPressed));
+                SharedResourcePool.Instance.mBarCodeReader.SetTriggerEventHandler(new TelbenoSymbolBarcodeReader.TriggerStateCallbackFunc(OnTriggerPressed));
             }
             catch (Exception)
             {

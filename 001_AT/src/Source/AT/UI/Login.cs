@@ -43,7 +43,7 @@ public class Login : AT.UI.Base
         {
             try
             {
-                string codeBase = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
+                string codeBase = System.Reflection.Assembly.GetExecutingAssembly().Location;
                 string appPath = System.IO.Path.GetDirectoryName(codeBase);
                 string path = System.IO.Path.Combine(appPath, "Config.xml");
                 SharedResourcePool.Instance.ConfigManager = new ConfigManager(path);
@@ -120,15 +120,15 @@ public class Login : AT.UI.Base
                 Stream Login_headerimage = new MemoryStream();
                 if ( SharedResourcePool.Instance.HHoperatingState == "ANDHRA" )
                 {
-                    Login_headerimage = ( MemoryStream )Assembly.GetExecutingAssembly().GetManifestResourceStream("AT.UI.Images.ANDHRA_240_100.png");
+                    Login_headerimage = Assembly.GetExecutingAssembly().GetManifestResourceStream("AT.UI.Images.ANDHRA_240_100.png");
                 }
                 else if ( SharedResourcePool.Instance.HHoperatingState == "TELANGANA" )
                 {
-                    Login_headerimage = ( MemoryStream )Assembly.GetExecutingAssembly().GetManifestResourceStream("AT.UI.Images.TELANGANA_240_100.png");
+                    Login_headerimage = Assembly.GetExecutingAssembly().GetManifestResourceStream("AT.UI.Images.TELANGANA_240_100.png");
                 }
                 else
                 {
-                    Login_headerimage = ( MemoryStream )Assembly.GetExecutingAssembly().GetManifestResourceStream("AT.UI.Images.ANDHRA_240_100.png");
+                    Login_headerimage = Assembly.GetExecutingAssembly().GetManifestResourceStream("AT.UI.Images.ANDHRA_240_100.png");
                 }
                 pBoxHeaderImage.Image = new Bitmap(Login_headerimage);
 
@@ -224,15 +224,15 @@ public class Login : AT.UI.Base
                 Stream headerImage = new MemoryStream();
                 if ( SharedResourcePool.Instance.HHoperatingState == "ANDHRA" )
                 {
-                    headerImage = ( MemoryStream )Assembly.GetExecutingAssembly().GetManifestResourceStream("AT.UI.Images.ANDHRA_240_100.png");
+                    headerImage = Assembly.GetExecutingAssembly().GetManifestResourceStream("AT.UI.Images.ANDHRA_240_100.png");
                 }
                 else if ( SharedResourcePool.Instance.HHoperatingState == "TELANGANA" )
                 {
-                    headerImage = ( MemoryStream )Assembly.GetExecutingAssembly().GetManifestResourceStream("AT.UI.Images.TELANGANA_240_100.png");
+                    headerImage = Assembly.GetExecutingAssembly().GetManifestResourceStream("AT.UI.Images.TELANGANA_240_100.png");
                 }
                 else
                 {
-                    headerImage = ( MemoryStream )Assembly.GetExecutingAssembly().GetManifestResourceStream("AT.UI.Images.ANDHRA_240_100.png");
+                    headerImage = Assembly.GetExecutingAssembly().GetManifestResourceStream("AT.UI.Images.ANDHRA_240_100.png");
                 }
                 pBoxHeaderImage.Image = new Bitmap(headerImage);
                 headerImage.Close();
@@ -284,7 +284,7 @@ public class Login : AT.UI.Base
             try
             {
                 AT.SAL.LogIn Lobj = new AT.SAL.LogIn();
-                DataTable dt = Lobj.GetRoles(SharedResourcePool.Instance.URI_SERVICES + "GetRoles.php?format%20=json&ROLE=" + SharedResourcePool.Instance.UserID.ToUpper());
+                string dt = Lobj.GetRoles(SharedResourcePool.Instance.URI_SERVICES + "GetRoles.php?format%20=json&ROLE=" + SharedResourcePool.Instance.UserID.ToUpper());
                 if ( dt != null )
                 {
                     return true;

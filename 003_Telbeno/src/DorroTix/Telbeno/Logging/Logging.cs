@@ -12,7 +12,7 @@ namespace DorroTix
             try
             {
                 // get the current directory (exe file)
-                strCodeBase = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
+                strCodeBase = System.Reflection.Assembly.GetExecutingAssembly().Location;
                 string strDirName = System.IO.Path.GetDirectoryName(strCodeBase);
                 // log file - how to check if the file exists - just write a test file which will discover
                 string strPath = System.IO.Path.Combine(strDirName, "Log.txt");

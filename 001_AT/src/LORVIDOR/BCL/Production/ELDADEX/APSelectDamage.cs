@@ -2,8 +2,8 @@ using DorroTix;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using AT.BAL;
-using AT.Data;
+using BAL;
+using Data;
 using AT.SAL;
 
 namespace AT.UI
@@ -150,7 +150,7 @@ namespace AT.UI
             {
                 if (SharedResourcePool.Instance.mBarCodeReader == null)
                 {
-                    SharedResourcePool.Instance.mBarCodeReader = new LexisSymbolBarcodeReader();
+                    SharedResourcePool.Instance.mBarCodeReader = new TelbenoSymbolBarcodeReader();
                     SharedResourcePool.Instance.mBarCodeReader.Open();
                     SharedResourcePool.Instance.mBarCodeReader.DoScan = true;
                     SharedResourcePool.Instance.mBarCodeReader.OpenScanner();

@@ -25,7 +25,7 @@ namespace Data
         public const int HeightBtn = 40;
         public const int HeightLbl = 20;
         private bool mHeartBeatStatus;
-        public LexisSymbolBarcodeReader mBarCodeReader = null;
+        public TelbenoSymbolBarcodeReader mBarCodeReader = null;
         #endregion
 
         public enum ConnectionState
@@ -291,7 +291,7 @@ namespace Data
             {
                 if (mVersion == string.Empty)
                 {
-                    string execLocation = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
+                    string execLocation = System.Reflection.Assembly.GetExecutingAssembly().Location;
                     string execDirectory = System.IO.Path.GetDirectoryName(execLocation);
 
                     string versionFile = System.IO.Path.Combine(execDirectory, "version.txt");
@@ -525,7 +525,7 @@ namespace Data
             try
             {
                 if (mBarCodeReader == null)
-                    mBarCodeReader = new LexisSymbolBarcodeReader();
+                    mBarCodeReader = new TelbenoSymbolBarcodeReader();
 
                 mBarCodeReader.Open();
                 mBarCodeReader.DoScan = true;
