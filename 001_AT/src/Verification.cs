@@ -531,7 +531,24 @@ namespace AT.UI
 
                 txtBarCode.Text = SharedResourcePool.Instance.RawTag;
                 btnBack.Focus();
-                OnTPScanned(SharedResourcePool.Instance.RawTag);
+                if (SharedResourcePool.Instance.RawTag.StartsWith(SharedResourcePool.MATCHCHARCASE))
+                    OnCaseIDScanned(SharedResourcePool.Instance.RawTag);
+                else if (SharedResourcePool.Instance.RawTag.Length == 17)
+                    OnItemIDScanned(SharedResourcePool.Instance.RawTag);
+                else if (SharedResourcePool.Instance.RawTag.StartsWith(SharedResourcePool.MATCHCHARIMPORTPERMIT))
+                    OnIMScanned(SharedResourcePool.Instance.RawTag);
+                else if (SharedResourcePool.Instance.RawTag.StartsWith(SharedResourcePool.MATCHCHAREP))
+                    OnEPScanned(SharedResourcePool.Instance.RawTag);
+                else if (SharedResourcePool.Instance.RawTag.StartsWith(SharedResourcePool.MATCHCHARCSD))
+                    OnCSDPScanned(SharedResourcePool.Instance.RawTag);
+                else if (SharedResourcePool.Instance.RawTag.StartsWith(SharedResourcePool.MATCHCHARNW))
+                    OnNWScanned(SharedResourcePool.Instance.RawTag);
+                else if (SharedResourcePool.Instance.RawTag.StartsWith(SharedResourcePool.MATCHCHARINTERDEPOT))
+                    OnInterDepotIDScanned(SharedResourcePool.Instance.RawTag);
+                else if (SharedResourcePool.Instance.RawTag.StartsWith(SharedResourcePool.MATCHCHARDEPOTRANSFER))
+                    OnDepotTransferIDScanned(SharedResourcePool.Instance.RawTag);
+                else
+                    OnTPScanned(SharedResourcePool.Instance.RawTag);
                 this.IsItem = false;
             }
             catch (Exception)

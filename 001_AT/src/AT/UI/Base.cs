@@ -24,6 +24,7 @@ namespace AT.UI
                 this.MaximizeBox = false;
                 this.MinimizeBox = false;
                 this.WindowState = FormWindowState.Maximized;
+                this.StartPosition = FormStartPosition.Manual;
                 this.BackColor = SharedResourcePool.Instance.ThemeFormColor;
 
                 this.objHeaderPanel = new headerPanel();
