@@ -1,0 +1,28 @@
+using System.Windows.Forms;
+using AT.UI;
+using Data;
+using Xunit;
+
+namespace AT.Tests
+{
+    public class LoginTests : JobTest
+    {
+        [Fact]
+        public void LoginOpensTheMainMenuWithTheUsersOperations()
+        {
+            Login login = Ui.Show(() => new Login());
+            Ui.Run(() =>
+            {
+                Ui.Find(login, "txtUserID").Text = "admin";
+                Ui.Find(login, "txtPassword").Text = "admin123";
+            });
+            Ui.Click(login, "btnSubmit");
+
+            MainEx menu = Ui.OpenForm<MainEx>();
+            Assert.NotNull(menu);
+            Assert.Equal("Select Operation", Ui.Run(() => menu.objHeaderPanel.HeaderText.Text));
+            foreach (string operation in new[] { "H161", "H162", "H163", "H164", "H165", "H166", "H167", "H168" })
+                Assert.NotNull(Ui.Run(() => Ui.Find(menu, operation)));
+        }
+    }
+}

@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace AT.Tests
+{
+    /// <summary>
+    /// One UI thread with a message loop for every screen the tests make, as the program has one.
+    /// </summary>
+    public static class Ui
+    {
+        private static readonly Form mHost = StartHost();
+
+        private static Form StartHost()
+        {
+            Form host = null;
+            ManualResetEvent ready = new ManualResetEvent(false);
+            Thread thread = new Thread(() =>
+            {
+                host = new Form();
+                IntPtr handle = host.Handle;
+                ready.Set();
+                Application.Run();
+            });
+            thread.IsBackground = true;
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            ready.WaitOne();
+            return host;
+        }
+
+        public static T Run<T>(Func<T> func)
+        {
+            return (T)mHost.Invoke(func);
+        }
+
+        public static void Run(Action action)
+        {
+            mHost.Invoke(action);
+        }
+
+        /// <summary>Polls condition on the UI thread until it holds or 15 s pass.</summary>
+        public static bool WaitFor(Func<bool> condition)
+        {
+            DateTime end = DateTime.Now.AddSeconds(15);
+            while (DateTime.Now < end)
+            {
+                if (Run(condition))
+                    return true;
+                Thread.Sleep(50);
+            }
+            return false;
+        }
+
+        /// <summary>Makes a screen on the UI thread and shows it, as the program does.</summary>
+        public static T Show<T>(Func<T> create) where T : Form
+        {
+            return Run(() => { T form = create(); form.Show(); return form; });
+        }
+
+        public static T Field<T>(object obj, string name)
+        {
+            return (T)obj.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(obj);
+        }
+
+        public static Control Find(Control parent, string name)
+        {
+            foreach (Control control in parent.Controls)
+            {
+                if (control.Name == name)
+                    return control;
+                Control found = Find(control, name);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>Clicks the named button of form on the UI thread.</summary>
+        public static void Click(Form form, string name)
+        {
+            Run(() => ((Button)Find(form, name)).PerformClick());
+        }
+
+        /// <summary>Clicks the named button without waiting for its handler, which may show a message box.</summary>
+        public static void Post(Form form, string name)
+        {
+            mHost.BeginInvoke((Action)(() => ((Button)Find(form, name)).PerformClick()));
+        }
+
+        /// <summary>Waits for a message box, answers it with its first button and returns its text.</summary>
+        public static string CloseMessageBox()
+        {
+            string text = null;
+            Assert.True(WaitFor(() =>
+            {
+                foreach (Form form in Application.OpenForms)
+                {
+                    if (form.GetType().Name == "MessageBoxForm")
+                    {
+                        text = (string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                        form.Close();
+                        return true;
+                    }
+                }
+                return false;
+            }), "no message box");
+            return text;
+        }
+
+        public static T OpenForm<T>() where T : Form
+        {
+            return Run(() =>
+            {
+                foreach (Form form in Application.OpenForms)
+                {
+                    if (form is T && !form.IsDisposed)
+                        return (T)form;
+                }
+                return null;
+            });
+        }
+
+        /// <summary>Closes every open screen, so each test starts from none.</summary>
+        public static void CloseAll()
+        {
+            Run(() =>
+            {
+                List<Form> forms = new List<Form>();
+                foreach (Form form in Application.OpenForms)
+                {
+                    if (form != mHost)
+                        forms.Add(form);
+                }
+                foreach (Form form in forms)
+                    form.Dispose();
+            });
+        }
+
+        public static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+    }
+}
