@@ -95,7 +95,7 @@ namespace AT.Tests
             mHost.BeginInvoke((Action)(() => ((Button)Find(form, name)).PerformClick()));
         }
 
-        /// <summary>Waits for a message box, answers it with its first button and returns its text.</summary>
+        /// <summary>Waits for a message box, closes it (its answer is then Cancel) and returns its text.</summary>
         public static string CloseMessageBox()
         {
             string text = null;

@@ -460,7 +460,7 @@ namespace AT.UI
 					return;
 				}
 				// Calculate the current row selected
-				int intRow=e.Y/mainGrid.PreferredRowHeight;
+				int intRow=hti.Row+1;
 				Data.SharedResourcePool.Instance.intEQty = 0;
 				Data.SharedResourcePool.Instance.intSQty = 0;
 				if(Data.SharedResourcePool.Instance.mRecieveTPList.Count>0)

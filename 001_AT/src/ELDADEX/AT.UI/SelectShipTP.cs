@@ -311,7 +311,7 @@ namespace AT.UI
                 if (myGrid.HitTest(e.X, e.Y).Row < 0)
                     return;
 
-                int intRow = e.Y / mainGrid.PreferredRowHeight;
+                int intRow = myGrid.HitTest(e.X, e.Y).Row + 1;
                 SharedResourcePool.Instance.intEQty = 0;
                 SharedResourcePool.Instance.intSQty = 0;
                 if (SharedResourcePool.Instance.mShipTPList.Count > 0)

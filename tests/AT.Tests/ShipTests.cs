@@ -1,0 +1,132 @@
+using System.Data;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using AT.SAL;
+using AT.UI;
+using Data;
+using Xunit;
+
+namespace AT.Tests
+{
+    public class ShipTests : JobTest
+    {
+        private static Ship OpenShip(string tp, SelectShipTP select = null)
+        {
+            TransportScreens.Pick(select ?? Ui.Show(() => new SelectShipTP()), tp);
+            Assert.True(Ui.WaitFor(() => Ui.OpenForm<Ship>() != null));
+            return Ui.OpenForm<Ship>();
+        }
+
+        private static string Status(string tp)
+        {
+            SharedResourcePool.Instance.ShowComplete = true;
+            return Ui.Run(() => { new Shipping().GetTPList(); return SharedResourcePool.Instance.mShipTPList.Find(t => t.ID == tp).Status; });
+        }
+
+        [Fact]
+        public void PickingTP2001AndScanningAllItsGoodsCompletesTheLoading()
+        {
+            Ship ship = OpenShip("TP2001");
+            Symbol.DeviceInput.Feed("890101000006");
+            Assert.Equal("Case 890101000006 is not part of TP2001.", Ui.CloseMessageBox());
+
+            Symbol.DeviceInput.Feed("890101000001");
+            Assert.True(Ui.WaitFor(() => TransportScreens.SQty(ship, "RR750") == "1"));
+            Ui.Post(ship, "btnSubmit");
+            Assert.Equal("Quantity mismatch!\n\nPlease scan the expected quantity.", Ui.CloseMessageBox());
+
+            Symbol.DeviceInput.Feed("890101000002\n890102000001\n10399999999000001\n10399999999000002");
+            Assert.True(Ui.WaitFor(() => SharedResourcePool.Instance.intSQty == 5));
+            Assert.Equal("2", Ui.Run(() => TransportScreens.SQty(ship, "SV180")));
+            Ui.Post(ship, "btnSubmit");
+
+            Assert.True(Ui.WaitFor(() => Ui.OpenForm<SelectShipTP>() != null));
+            Assert.Equal("14", Status("TP2001"));
+        }
+
+        [Fact]
+        public void LeavingTheShipScreenSavesOrDropsTheScansAsAnswered()
+        {
+            Ship ship = OpenShip("TP2001");
+            Symbol.DeviceInput.Feed("890101000001");
+            Assert.True(Ui.WaitFor(() => SharedResourcePool.Instance.intSQty == 1));
+            Ui.Post(ship, "btnBack");
+            Assert.Equal("Do you want to save the current operation ?", TransportScreens.Answer("Yes"));
+            Assert.True(Ui.WaitFor(() => Ui.OpenForm<SelectShipTP>() != null));
+            Assert.True(Ui.Run(() => SharedResourcePool.Instance.mShipTPList.Find(t => t.ID == "TP2001").Pending));
+
+            ship = OpenShip("TP2001", Ui.OpenForm<SelectShipTP>());
+            Assert.Equal("1", Ui.Run(() => TransportScreens.SQty(ship, "RR750")));
+            Ui.Post(ship, "btnBack");
+            TransportScreens.Answer("No");
+            Assert.True(Ui.WaitFor(() => Ui.OpenForm<SelectShipTP>() != null));
+            Assert.Equal("12", Status("TP2001"));
+        }
+
+        [Fact]
+        public void TheTPListShowsCompletedTPsOnlyWithShowComplete()
+        {
+            Ui.Run(() => new Shipping().GetTPList());
+            Assert.Equal(new[] { "TP2001", "TP2002" }, SharedResourcePool.Instance.mShipTPList.ConvertAll(t => t.ID));
+            Assert.True(SharedResourcePool.Instance.mShipTPList[1].Pending);
+
+            SharedResourcePool.Instance.ShowComplete = true;
+            Ui.Run(() => new Shipping().GetTPList());
+            Assert.True(SharedResourcePool.Instance.mShipTPList.Find(t => t.ID == "TP2003").Completed);
+        }
+    }
+
+    /// <summary>What a user does on the Select and scanning screens of Ship and Receive.</summary>
+    internal static class TransportScreens
+    {
+        /// <summary>Taps the row of id on a Select screen's grid.</summary>
+        public static void Pick(Form select, string id)
+        {
+            Ui.Run(() =>
+            {
+                DataGrid grid = Ui.Field<DataGrid>(select, "mainGrid");
+                DataTable table = Ui.Field<DataTable>(select, "objDataTable");
+                int row = 0;
+                while (table.Rows[row][0].ToString() != id) row++;
+                Rectangle cell = grid.GetCellBounds(row, 0);
+                select.GetType().GetMethod("mainGrid_MouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(select, new object[] { grid, new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0) });
+            });
+        }
+
+        /// <summary>The SQty the scanning screen shows for the brand (call on the UI thread).</summary>
+        public static string SQty(Form screen, string brand)
+        {
+            foreach (DataRow row in Ui.Field<DataTable>(screen, "objDataTable").Rows)
+            {
+                if (row["item_code"].ToString() == brand)
+                    return row["scanned_qty"].ToString();
+            }
+            return null;
+        }
+
+        /// <summary>Waits for a message box, clicks its button with that text (Ui.CloseMessageBox gives Cancel) and returns its text.</summary>
+        public static string Answer(string button)
+        {
+            string text = null;
+            Assert.True(Ui.WaitFor(() =>
+            {
+                foreach (Form form in Application.OpenForms)
+                {
+                    if (form.GetType().Name != "MessageBoxForm")
+                        continue;
+                    text = (string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                    foreach (Control control in form.Controls)
+                    {
+                        if (control.Text == button)
+                            ((Button)control).PerformClick();
+                    }
+                    return true;
+                }
+                return false;
+            }), "no message box");
+            return text;
+        }
+    }
+}
