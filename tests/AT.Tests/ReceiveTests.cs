@@ -28,7 +28,7 @@ namespace AT.Tests
             Assert.True(Ui.WaitFor(() => TransportScreens.SQty(receive, "RR750") == "1"));
 
             Ui.Post(receive, "btnSubmit");
-            Assert.Equal("Quantity mismatch! (3)\n\nAre you sure you want to complete..", TransportScreens.Answer("Yes"));
+            Assert.Equal("Quantity mismatch! (3)\n\nAre you sure you want to complete..", Ui.CloseMessageBox("Yes"));
             Assert.True(Ui.WaitFor(() => Ui.OpenForm<SelectReceiveASN>() != null));
             Assert.Equal("16", Status("ASN1001"));
         }
@@ -49,7 +49,7 @@ namespace AT.Tests
             Symbol.DeviceInput.Feed("890101000004");
             Assert.True(Ui.WaitFor(() => SharedResourcePool.Instance.intSQty == 1));
             Ui.Post(receive, "btnBack");
-            Assert.Equal("Do you want to save the operation ?", TransportScreens.Answer("No"));
+            Assert.Equal("Do you want to save the operation ?", Ui.CloseMessageBox("No"));
             Assert.True(Ui.WaitFor(() => Ui.OpenForm<SelectReceiveASN>() != null));
             Assert.Equal("12", Status("ASN1001"));
         }
@@ -59,7 +59,7 @@ namespace AT.Tests
         {
             Ui.Show(() => new SelectReceiveASN());
             Symbol.DeviceInput.Feed("ASN1002");
-            Assert.Equal("You have scanned an ASN.\n\nDo you want to receive the order ?", TransportScreens.Answer("Yes"));
+            Assert.Equal("You have scanned an ASN.\n\nDo you want to receive the order ?", Ui.CloseMessageBox("Yes"));
             Assert.Equal("You have successfully received the order.", Ui.CloseMessageBox());
             Assert.Equal("16", Status("ASN1002"));
         }

@@ -52,14 +52,14 @@ namespace AT.Tests
             Symbol.DeviceInput.Feed("890101000001");
             Assert.True(Ui.WaitFor(() => SharedResourcePool.Instance.intSQty == 1));
             Ui.Post(ship, "btnBack");
-            Assert.Equal("Do you want to save the current operation ?", TransportScreens.Answer("Yes"));
+            Assert.Equal("Do you want to save the current operation ?", Ui.CloseMessageBox("Yes"));
             Assert.True(Ui.WaitFor(() => Ui.OpenForm<SelectShipTP>() != null));
             Assert.True(Ui.Run(() => SharedResourcePool.Instance.mShipTPList.Find(t => t.ID == "TP2001").Pending));
 
             ship = OpenShip("TP2001", Ui.OpenForm<SelectShipTP>());
             Assert.Equal("1", Ui.Run(() => TransportScreens.SQty(ship, "RR750")));
             Ui.Post(ship, "btnBack");
-            TransportScreens.Answer("No");
+            Ui.CloseMessageBox("No");
             Assert.True(Ui.WaitFor(() => Ui.OpenForm<SelectShipTP>() != null));
             Assert.Equal("12", Status("TP2001"));
         }
@@ -104,29 +104,6 @@ namespace AT.Tests
                     return row["scanned_qty"].ToString();
             }
             return null;
-        }
-
-        /// <summary>Waits for a message box, clicks its button with that text (Ui.CloseMessageBox gives Cancel) and returns its text.</summary>
-        public static string Answer(string button)
-        {
-            string text = null;
-            Assert.True(Ui.WaitFor(() =>
-            {
-                foreach (Form form in Application.OpenForms)
-                {
-                    if (form.GetType().Name != "MessageBoxForm")
-                        continue;
-                    text = (string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-                    foreach (Control control in form.Controls)
-                    {
-                        if (control.Text == button)
-                            ((Button)control).PerformClick();
-                    }
-                    return true;
-                }
-                return false;
-            }), "no message box");
-            return text;
         }
     }
 }

@@ -95,20 +95,28 @@ namespace AT.Tests
             mHost.BeginInvoke((Action)(() => ((Button)Find(form, name)).PerformClick()));
         }
 
-        /// <summary>Waits for a message box, closes it (its answer is then Cancel) and returns its text.</summary>
-        public static string CloseMessageBox()
+        /// <summary>
+        /// Waits for a message box and returns its text; answers it with the button of that text,
+        /// or closes it (its answer is then Cancel).
+        /// </summary>
+        public static string CloseMessageBox(string button = null)
         {
             string text = null;
             Assert.True(WaitFor(() =>
             {
                 foreach (Form form in Application.OpenForms)
                 {
-                    if (form.GetType().Name == "MessageBoxForm")
-                    {
-                        text = (string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                    if (form.GetType().Name != "MessageBoxForm")
+                        continue;
+                    text = (string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                    if (button == null)
                         form.Close();
-                        return true;
+                    foreach (Control control in form.Controls)
+                    {
+                        if (control.Text == button)
+                            ((Button)control).PerformClick();
                     }
+                    return true;
                 }
                 return false;
             }), "no message box");
