@@ -65,6 +65,7 @@ namespace AT.UI
                 btnOut.Text = "OUT";
                 btnOut.Click += new EventHandler(btnOut_Click);
 
+                ClientSize = new Size(320, 320);
                 Controls.Add(btnBack);
                 Controls.Add(btnIn);
                 Controls.Add(btnOut);
