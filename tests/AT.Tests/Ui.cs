@@ -83,10 +83,24 @@ namespace AT.Tests
             return null;
         }
 
-        /// <summary>Clicks the named button of form on the UI thread.</summary>
+        /// <summary>Clicks the named button of form and waits for its handler; a message box it shows fails the test.</summary>
         public static void Click(Form form, string name)
         {
-            Run(() => ((Button)Find(form, name)).PerformClick());
+            bool done = false;
+            mHost.BeginInvoke((Action)(() => { ((Button)Find(form, name)).PerformClick(); done = true; }));
+            Assert.True(WaitFor(() => done || MessageBoxOpen()), name + " did not return");
+            if (!done)
+                Assert.True(false, name + " showed: " + CloseMessageBox());
+        }
+
+        private static bool MessageBoxOpen()
+        {
+            foreach (Form form in Application.OpenForms)
+            {
+                if (form.GetType().Name == "MessageBoxForm")
+                    return true;
+            }
+            return false;
         }
 
         /// <summary>Clicks the named button without waiting for its handler, which may show a message box.</summary>
