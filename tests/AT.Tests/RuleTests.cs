@@ -1,8 +1,10 @@
 using System.Collections;
 using System.IO;
+using System.Threading;
 using AT.SAL;
 using BAL;
 using Data;
+using DorroTix;
 using Xunit;
 
 namespace AT.Tests
@@ -99,6 +101,40 @@ namespace AT.Tests
         public void ValidateIPTakesOnlyABareIPv4Address(string ip, bool valid)
         {
             Assert.Equal(valid, new Validation().ValidateIP(ip));
+        }
+    }
+
+    public class ReaderTests
+    {
+        [Fact]
+        public void AtidAndBarcode2ReadersHandAScannedBarcodeToTheirTagHandlers()
+        {
+            TelbenoATIDBarcodeReader atid = new TelbenoATIDBarcodeReader();
+            TelbenoSymbolBarcode2Reader barcode2 = new TelbenoSymbolBarcode2Reader();
+            string atidTag = null, barcode2Tag = null;
+            ManualResetEvent atidRead = new ManualResetEvent(false), barcode2Read = new ManualResetEvent(false);
+            try
+            {
+                Assert.Equal(0, atid.Open());
+                atid.SetTagIdEventHandler(tagId => { atidTag = tagId[0]; atidRead.Set(); });
+                atid.StartScan();
+                Assert.Equal(0, barcode2.Open());
+                barcode2.SetTagIdEventHandler(tagId => { barcode2Tag = tagId[0]; barcode2Read.Set(); });
+                barcode2.SetTriggerEventHandler(state => barcode2.StartScan());
+
+                Symbol.DeviceInput.Feed("890101000006");
+
+                Assert.True(atidRead.WaitOne(5000), "the ATID reader's tag handler was not called");
+                Assert.True(barcode2Read.WaitOne(5000), "the Barcode2 reader's tag handler was not called");
+                Assert.Equal("890101000006", atidTag);
+                Assert.Equal("890101000006", barcode2Tag);
+            }
+            finally
+            {
+                atid.Close();
+                barcode2.Close();
+                barcode2.Dispose();
+            }
         }
     }
 
