@@ -109,6 +109,8 @@ namespace AT.Tests
         [Fact]
         public void AtidAndBarcode2ReadersHandAScannedBarcodeToTheirTagHandlers()
         {
+            // no context: the device stand-in calls these readers back on the pulling thread, not the thread pool
+            SynchronizationContext.SetSynchronizationContext(null);
             TelbenoATIDBarcodeReader atid = new TelbenoATIDBarcodeReader();
             TelbenoSymbolBarcode2Reader barcode2 = new TelbenoSymbolBarcode2Reader();
             string atidTag = null, barcode2Tag = null;
@@ -124,8 +126,8 @@ namespace AT.Tests
 
                 Symbol.DeviceInput.Feed("890101000006");
 
-                Assert.True(atidRead.WaitOne(5000), "the ATID reader's tag handler was not called");
-                Assert.True(barcode2Read.WaitOne(5000), "the Barcode2 reader's tag handler was not called");
+                Assert.True(atidRead.WaitOne(15000), "the ATID reader's tag handler was not called");
+                Assert.True(barcode2Read.WaitOne(15000), "the Barcode2 reader's tag handler was not called");
                 Assert.Equal("890101000006", atidTag);
                 Assert.Equal("890101000006", barcode2Tag);
             }

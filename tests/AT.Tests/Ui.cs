@@ -163,6 +163,13 @@ namespace AT.Tests
                 }
                 foreach (Form form in forms)
                     form.Dispose();
+                // free the shared reader as a screen does on leaving, so no disposed screen takes the next scans
+                DorroTix.TelbenoSymbolBarcodeReader reader = Data.SharedResourcePool.Instance.mBarCodeReader;
+                if (reader != null)
+                {
+                    reader.SetTagIdEventHandler(null);
+                    reader.SetTriggerEventHandler(null);
+                }
             });
         }
 
