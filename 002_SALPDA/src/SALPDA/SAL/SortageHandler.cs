@@ -106,6 +106,10 @@ namespace AT.SAL
                         mShortageSHlist.Add(_sh);
                     }
                 }
+                else
+                {
+                    mShortageSHlist = new ArrayList();
+                }
 
                 return true;
             }
