@@ -11,8 +11,8 @@ namespace AT.Tests
     {
         private const string CASE = "890101000006";
 
-        /// <summary>Opens Shortage as MainEx does for H165 and scans the case.</summary>
-        private Sortage ScanCase()
+        /// <summary>Opens Shortage as MainEx does for H165 and scans the case, after the scan given, if any.</summary>
+        private Sortage ScanCase(string before = null)
         {
             Sortage screen = Ui.Show(() =>
             {
@@ -20,6 +20,8 @@ namespace AT.Tests
                 SharedResourcePool.Instance.ResetContextID();
                 return new Sortage();
             });
+            if (before != null)
+                Symbol.DeviceInput.Feed(before);
             Symbol.DeviceInput.Feed(CASE);
             Assert.True(Ui.WaitFor(() => Ui.Field<Button>(screen, "btnSubmit").Visible));
             return screen;
@@ -60,6 +62,19 @@ namespace AT.Tests
 
             Assert.Equal("ASN ASNTP9999 not found.", Ui.CloseMessageBox());
             Assert.Contains("10100000006000006", CaseDetails());
+        }
+
+        [Fact]
+        public void APermitScannedBeforeTheCaseIsShownInvalidInsideThePanelAndIsNotSentWithTheReport()
+        {
+            Sortage screen = ScanCase("TP9999");
+            Panel panel = Ui.Field<Panel>(screen, "panelSortage");
+            Label message = Ui.Field<Label>(screen, "lblErrorMsg");
+            Assert.True(Ui.Run(() => message.Text == "Invalid Item Scanned !" && panel.ClientRectangle.Contains(message.Bounds)));
+
+            // No bottle scanned as present: all six are reported short, with no transit document.
+            Ui.Click(screen, "btnSubmit");
+            Assert.DoesNotContain("10100000006000001", CaseDetails());
         }
     }
 }

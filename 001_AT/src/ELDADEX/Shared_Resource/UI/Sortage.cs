@@ -331,8 +331,7 @@ namespace AT.UI
                     OnCaseIDScanned(SharedResourcePool.Instance.RawTag);
                 else if (SharedResourcePool.Instance.RawTag.StartsWith("TP") || SharedResourcePool.Instance.RawTag.StartsWith("ID"))
                 {
-                    mASNID = "ASN" + SharedResourcePool.Instance.RawTag;
-                    OnASNIDScanned(mASNID);
+                    OnASNIDScanned("ASN" + SharedResourcePool.Instance.RawTag);
                 }
                 else
                     OnItemIDScanned(SharedResourcePool.Instance.RawTag);
@@ -378,6 +377,7 @@ namespace AT.UI
                 {
                     objSortageHandle.mShortageSHlist.Add(strParm);
                     AddTagInMap(SharedResourcePool.Instance.RawTag);                   
+                    mASNID = strParm;
                     mIsASNScanned = true;
                     AddTagInMap(strParm);
                     UpdateDataShortageGrid();
@@ -510,7 +510,7 @@ namespace AT.UI
                 lblErrorMsg.Size = panelSortage.Size;
                 lblErrorMsg.TextAlign = ContentAlignment.MiddleCenter;
                 lblErrorMsg.BackColor = panelSortage.BackColor;
-                lblErrorMsg.Location = panelSortage.Location;
+                lblErrorMsg.Location = new Point(0, 0);
                 panelSortage.Controls.Add(lblErrorMsg);
                 base.Controls.Add(panelSortage);
                 panelSortage.BringToFront();
@@ -724,8 +724,8 @@ namespace AT.UI
             try
             {
 
-                if (SharedResourcePool.Instance.mRePackCaseDataList == null)
-                    SharedResourcePool.Instance.mReceiveDataList.Clear();
+                if (SharedResourcePool.Instance.mRePackCaseDataList != null)
+                    SharedResourcePool.Instance.mRePackCaseDataList.Clear();
                
             }
             catch (Exception)
