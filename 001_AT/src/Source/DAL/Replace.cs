@@ -278,6 +278,7 @@ namespace AT.UI
                 if (mIsDamageItemScanned == false)
                 {
                     this.txtDamageBarCode.Text = SharedResourcePool.Instance.RawTag;
+                    m_TagTable.Add(SharedResourcePool.Instance.RawTag, null);
                     mIsDamageItemScanned = true;
                     return;
                 }
