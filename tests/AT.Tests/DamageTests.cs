@@ -72,6 +72,26 @@ namespace AT.Tests
             Assert.Contains("Damaged in transit (TP2001)", Verified("10399999999000001", "Item", "last_event"));
         }
 
+        [Theory]
+        [InlineData("btnCase", "casebarcode", "case", "890101000006", "890999999999", "890101000003")]
+        [InlineData("btnItem", "shcode", "Item", "10399999999000001", "10399999999000009", "10399999999000002")]
+        public void AnUnknownScanBetweenTwoGoodOnesLeavesEachMarkedOnce(string button, string key, string opt, string first, string unknown, string next)
+        {
+            Damage damage = OpenDamage(button, null);
+            Symbol.DeviceInput.Feed(first);
+            Assert.True(Ui.WaitFor(() => SharedResourcePool.Instance.mDamageCaseList.Exists(d => d.CaseID == key && d.Name == first)));
+            Symbol.DeviceInput.Feed(unknown);
+            Assert.StartsWith("Please scan valid", Ui.CloseMessageBox());
+
+            Symbol.DeviceInput.Feed(next);
+            Assert.True(Ui.WaitFor(() => SharedResourcePool.Instance.mDamageCaseList.Exists(d => d.CaseID == key && d.Name == next)), "the next scan was not taken");
+            Assert.Equal("1", Ui.Run(() => Ui.Field<System.Windows.Forms.Label>(damage, "lblCount").Text));
+
+            Submit(damage);
+            Assert.Equal("YES", Verified(first, opt, "damaged"));
+            Assert.Equal("YES", Verified(next, opt, "damaged"));
+        }
+
         [Fact]
         public void ACaseOffTheTransitTpIsRefusedWithTheServersReason()
         {

@@ -724,6 +724,7 @@ namespace AT.UI
                     {
                         this.intCountDmage += 1;
                         this.lblCount.Text = this.intCountDmage.ToString().Trim();
+                        tagId = string.Empty;
                     }
                 }
 
@@ -767,6 +768,7 @@ namespace AT.UI
                     {
                         this.intCountDmage += 1;
                         this.lblCount.Text = this.intCountDmage.ToString().Trim();
+                        tagId = string.Empty;
                     }
                 }
 
@@ -797,6 +799,7 @@ namespace AT.UI
             try
             {
                 mAudioTimer.Enabled = true;
+                mAudioTimer.Tick -= new EventHandler(mAudioTimer_Tick);
                 mAudioTimer.Tick += new EventHandler(mAudioTimer_Tick);
                 FreeReaderEx();
             }
