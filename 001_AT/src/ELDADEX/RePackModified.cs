@@ -338,7 +338,7 @@ namespace AT.UI
                     SharedResourcePool.Instance.mRePackItemList.Add(objItem);
                     UpdateData();
                     mIsASNScanned = true;
-                    AddTagInMap(strParm);
+                    AddTagInMap(SharedResourcePool.Instance.RawTag);
                 }
                 else
                 {
@@ -405,6 +405,7 @@ namespace AT.UI
             try
             {
                 mAudioTimer.Enabled = true;
+                mAudioTimer.Tick -= new EventHandler(mAudioTimer_Tick);
                 mAudioTimer.Tick += new EventHandler(mAudioTimer_Tick);
                 FreeReaderEX();
             }

@@ -101,6 +101,7 @@ namespace AT.SAL
             }
             catch (Exception ex)
             {
+                SharedResourcePool.Instance.mDamageErrMsg = ex.Message;
                 return null;
             }
         }

@@ -46,7 +46,6 @@ namespace AT.SAL
                     {
                         strResult = sr.ReadToEnd();
                     }
-                    ItemList.Clear();
                     hTableResponse.Clear();
                     if (strResult != null)
                     {
@@ -61,6 +60,7 @@ namespace AT.SAL
                                 return false;
                             }
                         }
+                        ItemList.Clear();
                         return true;
                     }
                 return false;
@@ -68,6 +68,7 @@ namespace AT.SAL
             catch (Exception ex)
             {
                 URI = string.Empty;
+                Data.SharedResourcePool.Instance.Error = ex.Message;
                 return false;
             }            
         }

@@ -334,6 +334,7 @@ namespace AT.UI
             try
             {
                 SharedResourcePool.Instance.mTransitDamageASN = string.Empty;
+                FreeReaderEX();
                 Dispose();
                 this.Close();
             }
