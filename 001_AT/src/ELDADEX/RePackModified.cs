@@ -122,6 +122,7 @@ namespace AT.UI
                 lblCaseId.TextAlign = ContentAlignment.MiddleCenter;
                 lblCaseId.Size = new Size(Screen.PrimaryScreen.Bounds.Width, 20);
                 lblCaseId.Location = new Point(Screen.PrimaryScreen.Bounds.Top, lblShipMsg.Bounds.Bottom + lblShipMsg.Bounds.Height / 4);
+                lblCaseId.Visible = false;
 
                 lblEQty.Font = new Font("Tahoma", 10, FontStyle.Bold);
                 lblEQty.Text = String.Empty;
@@ -174,6 +175,7 @@ namespace AT.UI
                 this.Controls.Add(btnRePack);
                 this.Controls.Add(lblEQty);
                 this.Controls.Add(lblSQty);
+                this.Controls.Add(lblCaseId);
 
                 this.ResumeLayout();
 
@@ -538,7 +540,7 @@ namespace AT.UI
                 lblErrorMsg.Size = panelRePack.Size;
                 lblErrorMsg.TextAlign = ContentAlignment.MiddleCenter;
                 lblErrorMsg.BackColor = panelRePack.BackColor;
-                lblErrorMsg.Location = panelRePack.Location;
+                lblErrorMsg.Location = new Point(0, 0);
 
                 panelRePack.Controls.Add(lblErrorMsg);
                 this.Controls.Add(panelRePack);
@@ -817,7 +819,7 @@ namespace AT.UI
             {
                 objDataTable.Rows.Clear();
                 mainGrid.DataSource = objDataTable;
-                objDataTable.Rows.Add(new object[] { SharedResourcePool.Instance.mRePackItem.ItemCode, SharedResourcePool.Instance.mRePackItem.EQty,
+                objDataTable.Rows.Add(new object[] { SharedResourcePool.Instance.mRePackItem.ItemCode, SharedResourcePool.Instance.mRePackItem.Name, SharedResourcePool.Instance.mRePackItem.EQty,
                     SharedResourcePool.Instance.mRePackItem.SQty});
             }
             catch (Exception ex)

@@ -327,7 +327,7 @@ namespace AT.UI
                 lblErrorMsg.Size = panelVerification.Size;
                 lblErrorMsg.TextAlign = System.Drawing.ContentAlignment.TopCenter;
                 this.lblErrorMsg.BackColor = panelVerification.BackColor;
-                lblErrorMsg.Location = panelVerification.Location;
+                lblErrorMsg.Location = new Point(0, 0);
                 this.panelVerification.Controls.Add(this.lblErrorMsg);
                 this.panelVerification.Visible = true;
 
