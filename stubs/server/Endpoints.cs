@@ -46,7 +46,8 @@ namespace Server
                 case "verifytp": return VerifyTransport(a.Get("tpid"));
                 case "verifyim": return VerifyPermit(a.Get("Imid"), "IM");
                 case "verifycsdp": return VerifyPermit(a.Get("csdpid"), "CP");
-                case "verifyep": return a.Get("nwid") != null ? VerifyPermit(a.Get("nwid"), "NW") : VerifyPermit(a.Get("epid"), "EP");
+                case "verifyep": return VerifyPermit(a.Get("epid"), "EP");
+                case "verifynw": return VerifyPermit(a.Get("nwid"), "NW");
                 case "verifyidt": return VerifyPermit(a.Get("Idtid"), "ID");
                 case "verifyofidt": return VerifyPermit(a.Get("ofidt"), "OFIDT");
 
@@ -546,7 +547,7 @@ namespace Server
             return o;
         }
 
-        /// <summary>VerifyIM?Imid=, VerifyCSDP?csdpid=, VerifyEP?epid= / ?nwid=, VerifyIDT?Idtid=, VerifyOFIDT?ofidt=.</summary>
+        /// <summary>VerifyIM?Imid=, VerifyCSDP?csdpid=, VerifyEP?epid=, VerifyNW?nwid=, VerifyIDT?Idtid=, VerifyOFIDT?ofidt=.</summary>
         private JToken VerifyPermit(string id, string kind)
         {
             if (id == null) return Error("No " + kind + " permit id given.");

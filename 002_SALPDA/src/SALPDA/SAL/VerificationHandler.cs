@@ -13,7 +13,7 @@ namespace AT.SAL
         private readonly string URIVerificationIM = Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyIM?format=json&Imid=";
         private readonly string URIVerificationCSDP = Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyCSDP?format=json&csdpid=";
         private readonly string URIVerificationEP = Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyEP?format=json&epid=";
-        private readonly string URIVerificationNW = Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyEP?format=json&nwid=";
+        private readonly string URIVerificationNW = Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyNW?format=json&nwid=";
         private readonly string URIVerificationID = Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyIDT?format=json&Idtid=";
         private readonly string URIVerificationOFIDT = Data.SharedResourcePool.Instance.URI_SERVICES + "VerifyOFIDT?format=json&ofidt=";
 
