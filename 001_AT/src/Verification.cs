@@ -763,6 +763,8 @@ namespace AT.UI
             bool bIsSuccess = false;
             try
             {
+                if (mainGrid != null)
+                    return true;
                 this.SuspendLayout();
                 mainGrid = new DataGrid();
                 mainGrid.RowHeadersVisible = false;
@@ -978,7 +980,7 @@ namespace AT.UI
                 lblErrorMsg.Size = panelVerification.Size;
                 lblErrorMsg.TextAlign = ContentAlignment.TopCenter;
                 lblErrorMsg.BackColor = panelVerification.BackColor;
-                lblErrorMsg.Location = panelVerification.Location;
+                lblErrorMsg.Location = new Point(0, 0);
 
                 panelVerification.Controls.Add(lblErrorMsg);
                 this.Controls.Add(panelVerification);
