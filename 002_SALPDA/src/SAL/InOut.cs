@@ -52,7 +52,7 @@ namespace AT.SAL
                 if (responseFromServer.GetType().Name == "Hashtable")
                 {
                     Hashtable hashReturn = (Hashtable)responseFromServer;
-                    if (hashReturn["type"].ToString() == "Error")
+                    if (hashReturn.Contains("type") && hashReturn["type"].ToString() == "Error")
                     {
                         Error = hashReturn["err"].ToString();
                         return false;
