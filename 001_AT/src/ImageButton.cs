@@ -12,7 +12,9 @@ namespace AT.UI
                 return image; 
             } 
             set { 
-                image = new Bitmap(value); 
+                Image old = image;
+                image = (value == null) ? null : new Bitmap(value); 
+                if (old != null) old.Dispose();
             }
         }
 
@@ -64,14 +66,14 @@ namespace AT.UI
                     }
 
 
-                    Font fa = new Font(Description1, 10, FontStyle.Bold);
+                    Font fa = new Font("Tahoma", 10, FontStyle.Bold);
                     SizeF t = g.MeasureString(Description1, fa);
                     Brush bb = new SolidBrush(Color.Black);
 
                     Pen p = new Pen(Color.Black, 3);
                     Brush fill1 = new SolidBrush(this.Parent.BackColor);
                     pe.Graphics.FillRectangle(fill1, r);
-                    pe.Graphics.DrawImage(image, x + 2, y + 2, r, GraphicsUnit.Pixel);
+                    pe.Graphics.DrawImage(image, x + 2, y + 2, new Rectangle(0, 0, image.Width, image.Height), GraphicsUnit.Pixel);
                     Description1 = Description1.Trim();
 
                     if (Description1.Length > 5)
@@ -95,7 +97,13 @@ namespace AT.UI
                         pe.Graphics.DrawString(Description1, fa, bb, x, y + 30);
                     }
 
+                    fa.Dispose();
+                    bb.Dispose();
+                    p.Dispose();
+                    fill1.Dispose();
                 }
+                g.Dispose();
+                m_bmpOffscreen.Dispose();
 
                 base.OnPaint(pe);
             }
