@@ -51,7 +51,9 @@ namespace AT.Controls
         if (ea.MeetsCriteria)
 
         {
+          BackBrush.Dispose();
           BackBrush= new SolidBrush(Color.Red);
+          ForeBrush.Dispose();
           ForeBrush= new SolidBrush(Color.White);
         }
       }
@@ -63,6 +65,7 @@ namespace AT.Controls
 
         if (selectedArgs.MeetsCriteria)
         {
+          BackBrush.Dispose();
           BackBrush= new SolidBrush(Color.Orange);
         }
       }
@@ -74,6 +77,7 @@ namespace AT.Controls
 
         if (pendingArgs.MeetsCriteria)
         {
+          BackBrush.Dispose();
           BackBrush= new SolidBrush(Color.FromArgb(224,157,91));
         }
       }
@@ -83,7 +87,9 @@ namespace AT.Controls
         CheckCellCompleted(this,completedArgs);
         if (completedArgs.MeetsCriteria)
         {
+          BackBrush.Dispose();
           BackBrush= new SolidBrush(Color.Green);
+          ForeBrush.Dispose();
           ForeBrush= new SolidBrush(Color.White);
         }
       }
@@ -96,6 +102,7 @@ namespace AT.Controls
 
         if (containsArgs.MeetsCriteria)
         { 
+          BackBrush.Dispose();
           BackBrush= new SolidBrush(Color.YellowGreen);
         }
       }  
@@ -107,6 +114,7 @@ namespace AT.Controls
 
         if (equalsArgs.MeetsCriteria)
         {
+          ForeBrush.Dispose();
           ForeBrush = new SolidBrush (Color.Red);
 
           base.Paint  (g, Bounds, Source, RowNum, BackBrush, ForeBrush, false);
@@ -115,6 +123,7 @@ namespace AT.Controls
 
       base.Paint(g, Bounds, Source, RowNum, BackBrush, ForeBrush, AlignToRight);
       BackBrush.Dispose();
+      ForeBrush.Dispose();
     }
   }
 
