@@ -1,6 +1,6 @@
 // Stand-in for the Symbol device SDK's trigger key access (Symbol.ResourceCoordination):
-// TriggerDevice, Trigger and its Stage2Notify event. Every standard input line is one pull of
-// the trigger (see DeviceInput): Pressed, then the decode, then Released.
+// TriggerDevice, Trigger with its Stage2Notify event and Dispose. Every standard input line is
+// one pull of the trigger (see DeviceInput): Pressed, then the decode, then Released.
 using System;
 using System.Threading;
 
@@ -62,6 +62,7 @@ namespace Symbol.ResourceCoordination
 
         private TriggerDevice mDevice;
         private SynchronizationContext mContext;
+        private bool mDisposed;
 
         public Trigger(TriggerDevice device)
         {
@@ -88,9 +89,20 @@ namespace Symbol.ResourceCoordination
         /// </summary>
         internal void RaiseStage2(TriggerState state)
         {
+            if (mDisposed)
+                return;
+
             TriggerEventHandler handler = Stage2Notify;
             if (handler != null)
                 handler(this, new TriggerEventArgs(state));
+        }
+
+        /// <summary>
+        /// Releases the trigger: no more Stage2Notify.
+        /// </summary>
+        public void Dispose()
+        {
+            mDisposed = true;
         }
     }
 }

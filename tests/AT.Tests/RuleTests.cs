@@ -138,6 +138,62 @@ namespace AT.Tests
                 barcode2.Dispose();
             }
         }
+
+        [Fact]
+        public void Barcode2ReaderFailsToOpenAMissingDeviceAndReopensWithOneScannerOnly()
+        {
+            SynchronizationContext.SetSynchronizationContext(null);
+            TelbenoSymbolBarcode2Reader reader = new TelbenoSymbolBarcode2Reader();
+            int reads = 0;
+            ManualResetEvent released = new ManualResetEvent(false);
+            try
+            {
+                reader.BarcodeType = 1;
+                Assert.Equal(-1, reader.Open());
+                reader.BarcodeType = 0;
+                Assert.Equal(0, reader.Open());
+                reader.StartScan();
+                reader.Close();
+                Assert.Equal(0, reader.Open());
+                reader.SetTagIdEventHandler(tagId => reads++);
+                reader.SetTriggerEventHandler(state => { if (state == 0) released.Set(); else reader.StartScan(); });
+
+                Symbol.DeviceInput.Feed("890101000006");
+
+                Assert.True(released.WaitOne(15000), "the trigger was not released");
+                Assert.Equal(1, reads);
+            }
+            finally
+            {
+                reader.Close();
+                reader.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ACameraScanThenATriggerPullHandsTheBarcodeOnOnce()
+        {
+            SynchronizationContext.SetSynchronizationContext(null);
+            TelbenoSymbolBarcodeReader reader = new TelbenoSymbolBarcodeReader();
+            int reads = 0;
+            ManualResetEvent released = new ManualResetEvent(false);
+            try
+            {
+                reader.SetTagIdEventHandler(tagId => reads++);
+                reader.SetTriggerEventHandler(state => { if (state == 0) released.Set(); else reader.StartScan(); });
+                reader.StartCamScan();
+
+                Symbol.DeviceInput.Feed("890101000006");
+
+                Assert.True(released.WaitOne(15000), "the trigger was not released");
+                Assert.Equal(1, reads);
+            }
+            finally
+            {
+                reader.Close();
+                reader.Dispose();
+            }
+        }
     }
 
     public class HandlerRuleTests : JobTest

@@ -159,6 +159,22 @@ namespace DorroTix
 
         private void TermReader()
         {
+            if (MyTrigger != null)
+            {
+                MyTrigger.Stage2Notify -= MyTriggerHandler;
+                MyTrigger.Dispose();
+                MyTrigger = null;
+            }
+            if (myBarcode2 != null)
+            {
+                myBarcode2.Dispose();
+                myBarcode2 = null;
+            }
+            if (MyAudioController != null)
+            {
+                MyAudioController.Dispose();
+                MyAudioController = null;
+            }
             if (MyReader != null)
             {
                 MyReader.ReadNotify -= MyEventHandler;
@@ -207,6 +223,10 @@ namespace DorroTix
         {
             try
             {
+                if (myBarcode2 == null)
+                {
+                    myBarcode2 = new Symbol.Barcode2.Barcode2(Symbol.Barcode2.Barcode2.Devices.SupportedDevices[0]);
+                }
                 myBarcode2.Config.TriggerMode = TRIGGERMODES.SOFTALWAYS;
                 myBarcode2.Config.ScanDataSize = 7905;
                 myBarcode2.Scan(5000);
@@ -460,6 +480,10 @@ namespace DorroTix
             try
             {
                 // Play the drag drop wav file synchronously
+                if (MyAudioController == null)
+                {
+                    InitializeAudio();
+                }
                 if (MyAudioController != null)
                 {
                     MyAudioController.PlayWaveFile("DRAGDROP.WAV");

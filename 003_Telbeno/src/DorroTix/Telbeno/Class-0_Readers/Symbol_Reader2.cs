@@ -393,6 +393,7 @@ namespace DorroTix
             }
             catch (Exception e)
             {
+                return -1;
             }
             return 0;
         }
@@ -409,6 +410,8 @@ namespace DorroTix
                 // Null out the reference
                 MyTagIdCbFunc = null;
             }
+            DetachScanNotify(myScanNotifyHandler);
+            TermReader();
 
             return 0;
         }
@@ -488,6 +491,12 @@ namespace DorroTix
         /// </summary>
         public override void Dispose()
         {
+            if (MyTrigger != null)
+            {
+                MyTrigger.Stage2Notify -= MyTriggerHandler;
+                MyTrigger.Dispose();
+                MyTrigger = null;
+            }
             TermReader();
         }
 
@@ -495,9 +504,9 @@ namespace DorroTix
         {
             try
             {
-                isOpen = true;
                 myBarcode2.ScanBufferStart();
                 myBarcode2.Enable();
+                isOpen = true;
             }
             catch (Exception e)
             {

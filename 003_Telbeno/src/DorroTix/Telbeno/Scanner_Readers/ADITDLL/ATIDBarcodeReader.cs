@@ -65,6 +65,10 @@ namespace DorroTix
                 mScannerApi = new ScannerApi();
 
                 mSCAN_RESULT = mScannerApi.Open();
+                if (mSCAN_RESULT != SCAN_RESULT.SUCCESS)
+                {
+                    return -1;
+                }
 
                 mScannerApi.SetCallback(ScanAppCallBack);
 
@@ -205,6 +209,7 @@ namespace DorroTix
         /// </summary>
         public override void Dispose()         
         {
+            Close();
         }
 
         public void OpenScanner()
