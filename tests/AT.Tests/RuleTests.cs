@@ -147,6 +147,7 @@ namespace AT.Tests
         {
             Assert.False(new LogIn().Authenticate("admin", "wrong"));
             Assert.Equal("Invalid user ID or password.", SharedResourcePool.Instance.Error);
+            Assert.False(new LogIn().Authenticate("admin", null));
         }
 
         [Fact]

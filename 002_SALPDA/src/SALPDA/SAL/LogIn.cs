@@ -99,7 +99,7 @@ namespace AT.SAL
             {
 
                 string paramraters = string.Concat("&userID=", SharedResourcePool.Instance.UserID, "&password=", SharedResourcePool.Instance.UserPassword);
-                object responseFromSer = GetDetail(URILogin);
+                object responseFromSer = GetDetail(URILogin + "?format%20=json" + paramraters);
 
                 SharedResourcePool.Operation item = new SharedResourcePool.Operation();
 
@@ -215,7 +215,7 @@ namespace AT.SAL
                 }
                 else
                 {
-                    return true;
+                    return false;
                 }
                 
             }
