@@ -83,7 +83,7 @@ public class Login : AT.UI.Base
                 }
                 if ( SharedResourcePool.Instance.ConfigManager.GetUriService == string.Empty )
                 {
-                    SharedResourcePool.Instance.ConfigManager.GetUriService = "http://" + SharedResourcePool.Instance.ConfigManager.IpAddress + "/" + SharedResourcePool.Instance.HHoperatingLoc.ToLower() + SharedResourcePool.Instance.ConfigManager.URLPATH;
+                    SharedResourcePool.Instance.URI_SERVICES = SharedResourcePool.Instance.ConfigManager.GetUriService = "http://" + SharedResourcePool.Instance.ConfigManager.IpAddress + "/" + SharedResourcePool.Instance.HHoperatingLoc.ToLower() + SharedResourcePool.Instance.ConfigManager.URLPATH;
                 }
                 this.objHeaderPanel.HeaderText.Text = "Login [" + SharedResourcePool.Instance.Version + "]";
                 SharedResourcePool.Instance.ConfigManager.SaveConfig();
@@ -234,7 +234,10 @@ public class Login : AT.UI.Base
                 {
                     headerImage = Assembly.GetExecutingAssembly().GetManifestResourceStream("AT.UI.Images.ANDHRA_240_100.png");
                 }
+                Image oldImage = pBoxHeaderImage.Image;
                 pBoxHeaderImage.Image = new Bitmap(headerImage);
+                if ( oldImage != null )
+                    oldImage.Dispose();
                 headerImage.Close();
                 headerImage.Dispose();
             }
