@@ -26,6 +26,7 @@ namespace AT.Tests
             Assert.Equal("127.0.0.1", saved.IpAddress);
             Assert.Equal("HH07", saved.PDAId);
             Assert.Equal("http://127.0.0.1/" + saved.HHLocType.ToLower() + "/mobile.php/sync/", saved.GetUriService);
+            Assert.Equal("ANDHRA", saved.HHOperatingState);
         }
     }
 }

@@ -118,7 +118,7 @@ namespace AT.UI
             {
                 if (((ComboBox)sender).Text.ToUpper() == "ANDHRA PRADESH")
                 {
-                    Data.SharedResourcePool.Instance.HHoperatingState = "ANDRA";
+                    Data.SharedResourcePool.Instance.HHoperatingState = "ANDHRA";
                 }
                 else if (((ComboBox)sender).Text.ToUpper() == "TELANGANA")
                 {
@@ -479,7 +479,7 @@ namespace AT.UI
                     Data.SharedResourcePool.Instance.HHoperatingLoc = this.cmbLocation.Text;
 
                 Data.SharedResourcePool.Instance.ConfigManager.HHOperatingState =
-                    Data.SharedResourcePool.Instance.HHoperatingState = this.cmbState.Text;
+                    Data.SharedResourcePool.Instance.HHoperatingState;
 
                 if (chkShowProcessed.CheckState == CheckState.Checked)
                 {
