@@ -22,6 +22,7 @@ namespace AT.Tests
                 Assert.False(config.Remember);
                 Assert.Equal("", config.ShowComplete);
                 Assert.Equal("0", config.ReadAttenuation);
+                Assert.Equal(SharedResourcePool.CONNECTTIMEOUT, config.TimeOut);
 
                 config.IpAddress = "10.0.0.1";
                 config.IpAddress = "10.0.0.2";

@@ -176,7 +176,7 @@ namespace Data
 
         public decimal TimeOut
         {
-            get{ return Convert.ToDecimal(GetElementByTagName(TIMEOUT, ""));}
+            get{ return Convert.ToDecimal(GetElementByTagName(TIMEOUT, SharedResourcePool.CONNECTTIMEOUT.ToString()));}
             set{SetElementByTagName(TIMEOUT, value.ToString());}
         }
 

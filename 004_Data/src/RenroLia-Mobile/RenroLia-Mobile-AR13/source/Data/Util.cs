@@ -18,6 +18,7 @@ namespace Data
                 {
                     pwd += string.Format("{0:x2}", b);
                 }
+                md5.Clear();
             }
             catch (Exception ex)
             {
