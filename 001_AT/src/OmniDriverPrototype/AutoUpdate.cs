@@ -40,15 +40,15 @@ namespace AT.UI
 
                 stream = resp.GetResponseStream();
 
-                if (_destPath != null)
-                    fullDownloadPath = _destPath;
+                if (_destPath == null)
+                    _destPath = fullDownloadPath;
                 //Check if directory exists
-                if (!Directory.Exists(fullDownloadPath))
+                if (!Directory.Exists(_destPath))
                 {
                     //Create the directory if it does not exist
-                    Directory.CreateDirectory(fullDownloadPath);
+                    Directory.CreateDirectory(_destPath);
                 }
-                fs = new FileStream((fullDownloadPath + "\\" + _fileName), FileMode.Create);
+                fs = new FileStream((_destPath + "\\" + _fileName), FileMode.Create);
                 while ((bytesRead = stream.Read(bytes, 0, bytes.Length)) > 0)
                 {
                     fs.Write(bytes, 0, bytesRead);
@@ -122,6 +122,7 @@ namespace AT.UI
                 RegistryKey root = Registry.LocalMachine.OpenSubKey(keyPath, true);
                 root.SetValue("MTU", "1500");
                 root.SetValue("EnablePMTUDiscovery", "0");
+                root.Close();
             }
             catch (Exception ex)
             {
