@@ -10,6 +10,7 @@ namespace AT.Tests
         [Fact]
         public void SettingRefusesABadAddressAndSavesAGoodOneToConfigXml()
         {
+            Ui.Run(() => SharedResourcePool.Instance.ConfigManager.HHLocType = "DEPOT");
             Setting setting = Ui.Show(() => new Setting());
             Ui.Run(() => Ui.Find(setting, "txtIPaddress").Text = "300.1.1.1");
             Ui.Post(setting, "btnSubmit");
@@ -26,7 +27,8 @@ namespace AT.Tests
             Assert.Equal("127.0.0.1", saved.IpAddress);
             Assert.Equal("HH07", saved.PDAId);
             Assert.Equal("http://127.0.0.1/" + saved.HHLocType.ToLower() + "/mobile.php/sync/", saved.GetUriService);
-            Assert.Equal("ANDHRA", saved.HHOperatingState);
+            Assert.Equal("DEPOT", saved.HHLocType);
+            Assert.Equal("Andhra Pradesh", saved.HHOperatingState);
         }
     }
 }

@@ -79,17 +79,18 @@ namespace AT.UI
             {
                 this.txtIPaddress.Text = Data.SharedResourcePool.Instance.ServerIP;
                 this.txtDeviceID.Text = Data.SharedResourcePool.Instance.HandheldID;
+                cmbLocation.BindingContext = cmbState.BindingContext = this.BindingContext;
 
                 cmbLocation.SelectedIndexChanged += new EventHandler(cmbLocation_SelectedIndexChanged);
                 cmbState.SelectedIndexChanged += new EventHandler(cmbState_SelectedIndexChanged);
 
-                if (Data.SharedResourcePool.Instance.ConfigManager.HHLocType != null)
+                if (Data.SharedResourcePool.Instance.ConfigManager.HHLocType != string.Empty)
                 {
                     cmbLocation.Text = Data.SharedResourcePool.Instance.HHoperatingLoc =
                     Data.SharedResourcePool.Instance.ConfigManager.HHLocType;
                 }
 
-                if (Data.SharedResourcePool.Instance.ConfigManager.HHOperatingState != null)
+                if (Data.SharedResourcePool.Instance.ConfigManager.HHOperatingState != string.Empty)
                 {
                     cmbState.Text = Data.SharedResourcePool.Instance.HHoperatingState =
                         Data.SharedResourcePool.Instance.ConfigManager.HHOperatingState;
@@ -118,7 +119,7 @@ namespace AT.UI
             {
                 if (((ComboBox)sender).Text.ToUpper() == "ANDHRA PRADESH")
                 {
-                    Data.SharedResourcePool.Instance.HHoperatingState = "ANDHRA";
+                    Data.SharedResourcePool.Instance.HHoperatingState = "ANDRA";
                 }
                 else if (((ComboBox)sender).Text.ToUpper() == "TELANGANA")
                 {
@@ -479,7 +480,7 @@ namespace AT.UI
                     Data.SharedResourcePool.Instance.HHoperatingLoc = this.cmbLocation.Text;
 
                 Data.SharedResourcePool.Instance.ConfigManager.HHOperatingState =
-                    Data.SharedResourcePool.Instance.HHoperatingState;
+                    Data.SharedResourcePool.Instance.HHoperatingState = this.cmbState.Text;
 
                 if (chkShowProcessed.CheckState == CheckState.Checked)
                 {
