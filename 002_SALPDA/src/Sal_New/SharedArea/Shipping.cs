@@ -151,6 +151,7 @@ namespace AT.SAL
         {
             try
             {
+                Data.SharedResourcePool.Instance.Error = string.Empty;
                 if (Data.SharedResourcePool.Instance.mShipDataListNew == null)
                     Data.SharedResourcePool.Instance.mShipDataListNew = new List<Data.SharedResourcePool.ShipData>();
                 Data.SharedResourcePool.ShipData itemShip;
@@ -222,7 +223,7 @@ namespace AT.SAL
                     }
                     Data.SharedResourcePool.Instance.mSelectedShipType = strType;
                 }
-                else
+                else if (_objRes.GetType().Name != "Hashtable" || !((Hashtable)_objRes).Contains("Cases"))
                 { Data.SharedResourcePool.Instance.mSelectedShipType = string.Empty; return false; }
                 return true;
             }
@@ -268,6 +269,10 @@ namespace AT.SAL
                 byte[] _arrData = Encoding.UTF8.GetBytes(JSON.JsonEncode(hTableResponse));
                 _objReq.ContentType = "text/json; charset=UTF-8";
                 _objReq.Accept = "text/json";
+                _objReq.ContentLength = _arrData.Length;
+                Stream _objStrmReq = _objReq.GetRequestStream();
+                _objStrmReq.Write(_arrData, 0, _arrData.Length);
+                _objStrmReq.Close();
                 _objReq.Timeout = 200000;
                 HttpWebResponse _objRes = (HttpWebResponse)_objReq.GetResponse();
                 string strResult;
@@ -331,7 +336,7 @@ namespace AT.SAL
                 {
                     Hashtable _hst = (Hashtable)_objRes;
                     string strType = _hst["type"].ToString();
-                    if (strType == "false")
+                    if (strType == "false" || strType == "Error")
                     {
                         return false;
                     }
