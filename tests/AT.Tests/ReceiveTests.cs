@@ -26,6 +26,8 @@ namespace AT.Tests
             Receive receive = OpenReceive("ASN1001");
             Symbol.DeviceInput.Feed("890101000004");
             Assert.True(Ui.WaitFor(() => TransportScreens.SQty(receive, "RR750") == "1"));
+            Symbol.DeviceInput.Feed("890101000004");
+            Assert.Equal("Item already scanned!\n\nPlease scan diffrent item.", Ui.CloseMessageBox());
 
             Ui.Post(receive, "btnSubmit");
             Assert.Equal("Quantity mismatch! (3)\n\nAre you sure you want to complete..", Ui.CloseMessageBox("Yes"));

@@ -1,4 +1,6 @@
+using System.Collections;
 using System.Data;
+using System.Linq;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
@@ -30,9 +32,13 @@ namespace AT.Tests
             Ship ship = OpenShip("TP2001");
             Symbol.DeviceInput.Feed("890101000006");
             Assert.Equal("Case 890101000006 is not part of TP2001.", Ui.CloseMessageBox());
+            Symbol.DeviceInput.Feed("12345");
+            Assert.Equal("Please scan valid barcode", Ui.CloseMessageBox());
 
             Symbol.DeviceInput.Feed("890101000001");
             Assert.True(Ui.WaitFor(() => TransportScreens.SQty(ship, "RR750") == "1"));
+            Symbol.DeviceInput.Feed("890101000001");
+            Assert.Equal("Item already scanned!\n\nPlease scan diffrent item.", Ui.CloseMessageBox());
             Ui.Post(ship, "btnSubmit");
             Assert.Equal("Quantity mismatch!\n\nPlease scan the expected quantity.", Ui.CloseMessageBox());
 

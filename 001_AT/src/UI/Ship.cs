@@ -94,6 +94,7 @@ namespace AT.UI
             {
                 #region
 
+                this.comboBoxToLOC.Items.Clear();
                 for (int index = 0; index < Data.SharedResourcePool.Instance.mLocationList.Count; index++)
                 {
                     this.comboBoxToLOC.DisplayMember = "Key";
@@ -877,6 +878,7 @@ namespace AT.UI
                 if (ObjShipTP.getTagDataEx(strRawTag))
                 {
                     UpdateData();
+                    m_TagTable.Add(strRawTag, null);
                 }
                 else
                 {
@@ -1124,6 +1126,7 @@ namespace AT.UI
                 SharedResourcePool.Instance.intSQty = 0;
                 SharedResourcePool.Instance.intEQty = 0;
                 this.ResetAddShipPanel();
+                UpdateData();
             }
             catch (Exception ex)
             {

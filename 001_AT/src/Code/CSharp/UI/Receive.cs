@@ -125,6 +125,7 @@ namespace AT.UI
         {
             try
             {
+                comboBoxToLOC.Items.Clear();
                 for (Int32 i = 0; i < Data.SharedResourcePool.Instance.mLocationList.Count; i++)
                 {
                     comboBoxToLOC.DisplayMember = "Key";
@@ -976,6 +977,7 @@ namespace AT.UI
                 if (ObjReceiveASN.getTagDataEx(strRawTag) == true)
                 {
                     UpdateData();
+                    m_TagTable.Add(strRawTag, null);
                 }
                 else
                 {
@@ -1225,6 +1227,7 @@ namespace AT.UI
                 Data.SharedResourcePool.Instance.intEQty = 0;
 
                 ResetAddShipPanel();
+                UpdateData();
             }
             catch (Exception)
             {
