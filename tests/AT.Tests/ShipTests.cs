@@ -52,6 +52,34 @@ namespace AT.Tests
         }
 
         [Fact]
+        public void CompleteSendsTheLoadingDataAndARefusedCompletionIsShown()
+        {
+            Ship ship = OpenShip("TP2001");
+            Symbol.DeviceInput.Feed("890101000001\n890101000002\n890102000001\n10399999999000001\n10399999999000002");
+            Assert.True(Ui.WaitFor(() => SharedResourcePool.Instance.intSQty == 5));
+            Assert.True(Ui.Run(() => new Shipping().Complete(new Hashtable { { "tpid", "TP2001" }, { "casecount", 5 } })));
+
+            Ui.Post(ship, "btnSubmit");
+            Assert.Equal("Current transaction faied.", Ui.CloseMessageBox());
+        }
+
+        [Fact]
+        public void PagingThroughALongTPListKeepsOnePairOfPageButtons()
+        {
+            SelectShipTP select = Ui.Show(() => new SelectShipTP());
+            Ui.Run(() =>
+            {
+                SharedResourcePool.Instance.mPageIndex = 0;
+                for (int i = 0; i < 3 * SharedResourcePool.Instance.mPageSize; i++)
+                    SharedResourcePool.Instance.mShipTPList.Add(new SharedResourcePool.TransportPermit { ID = "TP9" + i });
+                select.GetType().GetMethod("UpdateData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(select, null);
+            });
+            Ui.Click(select, "btnNextNav");
+            Ui.Click(select, "btnBackNav");
+            Assert.Equal(1, Ui.Run(() => select.Controls.Cast<Control>().Count(c => c.Name == "btnNextNav")));
+        }
+
+        [Fact]
         public void LeavingTheShipScreenSavesOrDropsTheScansAsAnswered()
         {
             Ship ship = OpenShip("TP2001");

@@ -79,7 +79,7 @@ namespace AT.UI
 				// Filling data into DataTable
 				if(SharedResourcePool.Instance.mRecieveTPList.Count>=intSize*intIndex)
 				{
-					for(int i=intSize*intIndex;i<intSize*(intIndex+1);i++)
+					for(int i=intSize*intIndex;i<intSize*(intIndex+1)&&i<SharedResourcePool.Instance.mRecieveTPList.Count;i++)
 					{
 						objDataTable.Rows.Add(new object[]{SharedResourcePool.Instance.mRecieveTPList[i].PO,SharedResourcePool.Instance.mRecieveTPList[i].DestinationLocID,SharedResourcePool.Instance.mRecieveTPList[i].VehicleNo});
 					}
@@ -545,6 +545,7 @@ namespace AT.UI
 				//
 				// Added the following line to ensure that the controls are laid out on 
 				// screen properly on the emulator
+				if(btnNextNav!=null) return;
 				SuspendLayout();
 				//
 				// Initializing Controls
@@ -616,7 +617,7 @@ namespace AT.UI
 			try
 			{
 				//
-				if(Data.SharedResourcePool.Instance.mPageIndex>=0&&PageSize()==objDataTable.Rows.Count)
+				if(Data.SharedResourcePool.Instance.mPageIndex>=0&&PageSize()==objDataTable.Rows.Count&&SharedResourcePool.Instance.mRecieveTPList.Count>(Data.SharedResourcePool.Instance.mPageIndex+1)*PageSize())
 				{
 					//
 					Data.SharedResourcePool.Instance.mPageIndex++;
@@ -751,6 +752,7 @@ namespace AT.UI
 				{
 					case DialogResult.Yes :
 						flg=objGetAsnEventHandler.AsnReceive(strASN);
+						if(flg) m_TagTable.Add(strASN,null);
 						if(flg)
 							MessageBox.Show("You have successfully received the order.","Message",MessageBoxButtons.OK,MessageBoxIcon.Information,MessageBoxDefaultButton.Button1);
 						else

@@ -53,7 +53,7 @@ namespace AT.UI
             try
             {
                 if (SharedResourcePool.Instance.mShipTPList.Count >= (p_2 * (p)))
-                    for (int i = (p_2 * p); i < (p_2 * (p + 1)); i++)
+                    for (int i = (p_2 * p); i < (p_2 * (p + 1)) && i < SharedResourcePool.Instance.mShipTPList.Count; i++)
                     {
                         objDataTable.Rows.Add(SharedResourcePool.Instance.mShipTPList[i].ID, SharedResourcePool.Instance.mShipTPList[i].DestinationLocID,SharedResourcePool.Instance.mShipTPList[i].VehicleNo);
                     }
@@ -390,6 +390,7 @@ namespace AT.UI
         {
             try
             {
+                if (btnNextNav != null) return;
                 this.SuspendLayout();
 
                 btnBackNav = new Button();
@@ -448,7 +449,7 @@ namespace AT.UI
         {
             try
             {
-                if (SharedResourcePool.Instance.mPageIndex >= 0&&PageSize()==objDataTable.Rows.Count)
+                if (SharedResourcePool.Instance.mPageIndex >= 0&&PageSize()==objDataTable.Rows.Count&&SharedResourcePool.Instance.mShipTPList.Count>(SharedResourcePool.Instance.mPageIndex+1)*PageSize())
                 {
 
                     SharedResourcePool.Instance.mPageIndex++;
