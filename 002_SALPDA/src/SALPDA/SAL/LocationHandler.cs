@@ -20,7 +20,7 @@ namespace AT.SAL
             try
             {
                 this.URISubLease = "http://" + Data.SharedResourcePool.Instance.ConfigManager.IpAddress + "/" + SharedResourcePool.Instance.HHoperatingLoc.ToLower() + Data.SharedResourcePool.Instance.ConfigManager.URLPATH + "GetNodeList";
-                object response = GetDetail(URISubLease);
+                object response = GetDetail(URISubLease + "?format=json&location_code=" + pLocation);
                 DataTable dt = new DataTable();
                 dt.Columns.Add("ID");
                 dt.Columns.Add("Code");
