@@ -276,7 +276,7 @@ namespace Server
 
         /// <summary>
         /// QuickLoadingTP?tpid=&amp;casebarcode= (or &amp;shcode=) / QuickUnloadingASN?asnid=...: scans one case or loose
-        /// bottle against the TP/ASN -> [{PKey, scanedcount, ...}] (Shipping.getTagDataEx is true only for an array).
+        /// bottle against the TP/ASN -> [{PKey, scanedcount, ...}] (an array, as Receiving.getTagDataEx needs; Shipping.getTagDataEx also takes an object with "Cases").
         /// </summary>
         private JToken QuickScan(Transport t, Args a)
         {
