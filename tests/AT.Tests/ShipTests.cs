@@ -1,4 +1,6 @@
+using System.Collections;
 using System.Data;
+using System.Linq;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
@@ -30,9 +32,13 @@ namespace AT.Tests
             Ship ship = OpenShip("TP2001");
             Symbol.DeviceInput.Feed("890101000006");
             Assert.Equal("Case 890101000006 is not part of TP2001.", Ui.CloseMessageBox());
+            Symbol.DeviceInput.Feed("12345");
+            Assert.Equal("Please scan valid barcode", Ui.CloseMessageBox());
 
             Symbol.DeviceInput.Feed("890101000001");
             Assert.True(Ui.WaitFor(() => TransportScreens.SQty(ship, "RR750") == "1"));
+            Symbol.DeviceInput.Feed("890101000001");
+            Assert.Equal("Item already scanned!\n\nPlease scan diffrent item.", Ui.CloseMessageBox());
             Ui.Post(ship, "btnSubmit");
             Assert.Equal("Quantity mismatch!\n\nPlease scan the expected quantity.", Ui.CloseMessageBox());
 
@@ -43,6 +49,34 @@ namespace AT.Tests
 
             Assert.True(Ui.WaitFor(() => Ui.OpenForm<SelectShipTP>() != null));
             Assert.Equal("14", Status("TP2001"));
+        }
+
+        [Fact]
+        public void CompleteSendsTheLoadingDataAndARefusedCompletionIsShown()
+        {
+            Ship ship = OpenShip("TP2001");
+            Symbol.DeviceInput.Feed("890101000001\n890101000002\n890102000001\n10399999999000001\n10399999999000002");
+            Assert.True(Ui.WaitFor(() => SharedResourcePool.Instance.intSQty == 5));
+            Assert.True(Ui.Run(() => new Shipping().Complete(new Hashtable { { "tpid", "TP2001" }, { "casecount", 5 } })));
+
+            Ui.Post(ship, "btnSubmit");
+            Assert.Equal("Current transaction faied.", Ui.CloseMessageBox());
+        }
+
+        [Fact]
+        public void PagingThroughALongTPListKeepsOnePairOfPageButtons()
+        {
+            SelectShipTP select = Ui.Show(() => new SelectShipTP());
+            Ui.Run(() =>
+            {
+                SharedResourcePool.Instance.mPageIndex = 0;
+                for (int i = 0; i < 3 * SharedResourcePool.Instance.mPageSize; i++)
+                    SharedResourcePool.Instance.mShipTPList.Add(new SharedResourcePool.TransportPermit { ID = "TP9" + i });
+                select.GetType().GetMethod("UpdateData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(select, null);
+            });
+            Ui.Click(select, "btnNextNav");
+            Ui.Click(select, "btnBackNav");
+            Assert.Equal(1, Ui.Run(() => select.Controls.Cast<Control>().Count(c => c.Name == "btnNextNav")));
         }
 
         [Fact]
