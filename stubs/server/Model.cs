@@ -266,7 +266,7 @@ namespace Server
 
         /// <summary>
         /// The transit document the handheld names as "asnid": an ASN id, or "ASN" put before a scanned TP or ID
-        /// barcode (APSelectDamage, RePackModified and Sortage do that), or an IM barcode as it is.
+        /// barcode (SelectDamage, RePack and Sortage do that), or an IM barcode as it is.
         /// </summary>
         public Document FindTransitDocument(string asnid)
         {
