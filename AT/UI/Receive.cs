@@ -142,9 +142,7 @@ namespace AT.UI
         {
             try
             {
-                String str;
-                str = ((System.Collections.DictionaryEntry)(comboBoxToLOC.SelectedItem)).Value.ToString();
-                return str;
+                return ((System.Collections.DictionaryEntry)(comboBoxToLOC.SelectedItem)).Value.ToString();
             }
             catch (Exception)
             {
@@ -682,12 +680,12 @@ namespace AT.UI
                     //  Don't add duplicate items.
                     if (!mMapItemCodeCaseID.Contains(Data.SharedResourcePool.Instance.mReceiveDataList[i].ID.Trim()))
                     {
-                        mMapItemCodeCaseID.Add((String)Data.SharedResourcePool.Instance.mReceiveDataList[i].ID.Trim(), i);
+                        mMapItemCodeCaseID.Add(Data.SharedResourcePool.Instance.mReceiveDataList[i].ID.Trim(), i);
                     }
 
                     if (!Data.SharedResourcePool.Instance.objTable.Contains(Data.SharedResourcePool.Instance.mReceiveDataList[i].ID.Trim()))
                     {
-                        Data.SharedResourcePool.Instance.objTable.Add((String)Data.SharedResourcePool.Instance.mReceiveDataList[i].ID.Trim(), i);
+                        Data.SharedResourcePool.Instance.objTable.Add(Data.SharedResourcePool.Instance.mReceiveDataList[i].ID.Trim(), i);
                     }
                     Data.SharedResourcePool.Instance.intSQty = Data.SharedResourcePool.Instance.intSQty + Int32.Parse(Data.SharedResourcePool.Instance.mReceiveDataList[i].SQty);
                     Data.SharedResourcePool.Instance.intEQty = Data.SharedResourcePool.Instance.intEQty + Int32.Parse(Data.SharedResourcePool.Instance.mReceiveDataList[i].EQty);
