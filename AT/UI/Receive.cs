@@ -779,7 +779,7 @@ namespace AT.UI
                 }
 
                 lblShipMsg.TextAlign = System.Drawing.ContentAlignment.TopCenter;
-                lblShipMsg.Size = new System.Drawing.Size(Screen.PrimaryScreen.WorkingArea.Width, 20);
+                lblShipMsg.Size = new System.Drawing.Size(Screen.PrimaryScreen.WorkingArea.Width, Data.SharedResourcePool.HeightLbl);
                 lblShipMsg.Location = new Point(Screen.PrimaryScreen.Bounds.X, objHeaderPanel.Bounds.Bottom + lblShipMsg.Bounds.Height / 2);
 
                 btnBack.BackColor = Data.SharedResourcePool.Instance.ThemeBackColor;
@@ -787,11 +787,11 @@ namespace AT.UI
                 btnBack.Name = "btnBack";
                 if ((Data.SharedResourcePool.Instance.mSelectedReceiveTP.Completed) || (Data.SharedResourcePool.Instance.mJoinTransaction))
                 {
-                    btnBack.Size = new Size(Screen.PrimaryScreen.WorkingArea.Width, 40);
+                    btnBack.Size = new Size(Screen.PrimaryScreen.WorkingArea.Width, Data.SharedResourcePool.HeightBtn);
                 }
                 else
                 {
-                    btnBack.Size = new Size(Screen.PrimaryScreen.WorkingArea.Width / 2, 40);
+                    btnBack.Size = new Size(Screen.PrimaryScreen.WorkingArea.Width / 2, Data.SharedResourcePool.HeightBtn);
                 }
                 btnBack.TabIndex = 5;
                 btnBack.Location = new Point(Screen.PrimaryScreen.Bounds.Location.X, (Screen.PrimaryScreen.WorkingArea.Height) - btnBack.Height);
@@ -802,7 +802,7 @@ namespace AT.UI
                 btnReceive.BackColor = Data.SharedResourcePool.Instance.ThemeBackColor;
                 btnReceive.ForeColor = Data.SharedResourcePool.Instance.ThemeTextColor;
                 btnReceive.Name = "btnSubmit";
-                btnReceive.Size = new Size(Screen.PrimaryScreen.WorkingArea.Width / 2, 40);
+                btnReceive.Size = new Size(Screen.PrimaryScreen.WorkingArea.Width / 2, Data.SharedResourcePool.HeightBtn);
                 btnReceive.TabIndex = 4;
                 btnReceive.Text = "Complete";
                 btnReceive.Font = new System.Drawing.Font("Tahoma", 11F, System.Drawing.FontStyle.Bold);
@@ -813,7 +813,7 @@ namespace AT.UI
                 lblScannedTag.Font = new Font("Tahoma", 13F, FontStyle.Bold);
                 lblScannedTag.ForeColor = Data.SharedResourcePool.Instance.ThemeBackColor;
                 lblScannedTag.Name = "lblScannedTag";
-                lblScannedTag.Size = new Size(240, 20);
+                lblScannedTag.Size = new Size(240, Data.SharedResourcePool.HeightLbl);
                 lblScannedTag.Text = string.Empty;
                 lblScannedTag.TextAlign = System.Drawing.ContentAlignment.TopCenter;
 

@@ -116,7 +116,7 @@ namespace AT.UI
 				lblSelectTP.Name="lblSelectTP";
 				lblSelectTP.Text="Select ASN from list below.";
 				lblSelectTP.TextAlign=ContentAlignment.MiddleCenter;
-				lblSelectTP.Size=new Size(Screen.PrimaryScreen.WorkingArea.Width,20);
+				lblSelectTP.Size=new Size(Screen.PrimaryScreen.WorkingArea.Width,SharedResourcePool.HeightLbl);
 				lblSelectTP.Location=new System.Drawing.Point(Screen.PrimaryScreen.Bounds.X,objHeaderPanel.Bounds.Bottom+lblSelectTP.Bounds.Height/2);
 				//
 				// Formatting Button
@@ -125,7 +125,7 @@ namespace AT.UI
 				btnBack.ForeColor=SharedResourcePool.Instance.ThemeTextColor;
 
 				btnBack.Name="btnBack";
-				btnBack.Size=new Size(Screen.PrimaryScreen.WorkingArea.Width,40);
+				btnBack.Size=new Size(Screen.PrimaryScreen.WorkingArea.Width,SharedResourcePool.HeightBtn);
 				btnBack.TabIndex=5;
 				btnBack.Location=new System.Drawing.Point(Screen.PrimaryScreen.Bounds.Location.X,Screen.PrimaryScreen.WorkingArea.Height-btnBack.Height);
 				btnBack.Font=new System.Drawing.Font("Tahoma",11,FontStyle.Bold);
@@ -134,7 +134,7 @@ namespace AT.UI
 				btnNext.BackColor=SharedResourcePool.Instance.ThemeBackColor;
 				btnNext.ForeColor=SharedResourcePool.Instance.ThemeTextColor;
 				btnNext.Name="btnNext";
-				btnNext.Size=new Size(Screen.PrimaryScreen.WorkingArea.Width/2,40);
+				btnNext.Size=new Size(Screen.PrimaryScreen.WorkingArea.Width/2,SharedResourcePool.HeightBtn);
 				btnNext.TabIndex=4;
 				btnNext.Text="Next";
 				btnNext.Font=new System.Drawing.Font("Tahoma",11,FontStyle.Bold);
@@ -568,9 +568,9 @@ namespace AT.UI
 				btnNextNav.Text=">>";
 				btnNextNav.Click+=new EventHandler(btnNextNav_Click);
 				//
-				btnBackNav.Size=new Size(Screen.PrimaryScreen.WorkingArea.Width/4,40);
-				btnNextNav.Size=new Size(Screen.PrimaryScreen.WorkingArea.Width/4,40);
-				btnBack.Size=new Size(Screen.PrimaryScreen.WorkingArea.Width/2,40);
+				btnBackNav.Size=new Size(Screen.PrimaryScreen.WorkingArea.Width/4,SharedResourcePool.HeightBtn);
+				btnNextNav.Size=new Size(Screen.PrimaryScreen.WorkingArea.Width/4,SharedResourcePool.HeightBtn);
+				btnBack.Size=new Size(Screen.PrimaryScreen.WorkingArea.Width/2,SharedResourcePool.HeightBtn);
 				btnBackNav.Location=new System.Drawing.Point(Screen.PrimaryScreen.Bounds.X,Screen.PrimaryScreen.WorkingArea.Height-btnBackNav.Height);
 				btnBack.Location=new System.Drawing.Point(Screen.PrimaryScreen.Bounds.X+btnBackNav.Right,Screen.PrimaryScreen.WorkingArea.Height-btnBack.Height);
 				btnNextNav.Location=new System.Drawing.Point(Screen.PrimaryScreen.Bounds.X+btnBack.Right,Screen.PrimaryScreen.WorkingArea.Height-btnNextNav.Height);
