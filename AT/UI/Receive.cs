@@ -1156,7 +1156,7 @@ namespace AT.UI
                 }
                 else
                 {
-                    if (ObjReceiveASN.CompleteEx(Data.SharedResourcePool.Instance.mSelectedReceiveTP.ID.Replace("ASN", "")) == false)
+                    if (ObjReceiveASN.CompleteEx(Data.SharedResourcePool.Instance.mSelectedReceiveTP.ID.Replace(Data.SharedResourcePool.MATCHCHARASN, "")) == false)
                     {
                         MessageBox.Show("Current transaction faied.", "Message", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
                     }
