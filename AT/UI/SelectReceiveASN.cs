@@ -380,7 +380,7 @@ namespace AT.UI
 				mainGrid.HeaderBackColor=Data.SharedResourcePool.Instance.ThemeBackColor;
 				mainGrid.HeaderForeColor=Color.White;
 				//
-				objDataGridTableStyle.MappingName=objDataTable.TableName.ToString();
+				objDataGridTableStyle.MappingName=objDataTable.TableName;
 				mainGrid.DataSource=objDataTable;
 				//
 				mainGrid.TableStyles.Add(objDataGridTableStyle);
