@@ -187,7 +187,7 @@ namespace AT.UI
                 }
                 foreach (Control ctrl in this.mainGrid.Controls)
                 {
-                    Type typ = (Type)ctrl.GetType();
+                    Type typ = ctrl.GetType();
                     if ( typ== typeof(VScrollBar))
                     {
                         ctrl.Width = 3;
@@ -379,7 +379,7 @@ namespace AT.UI
                 }
                 foreach (Control ctrl in this.mainGridCase.Controls)
                 {
-                    Type typ = (Type)ctrl.GetType();
+                    Type typ = ctrl.GetType();
                     if (typ == typeof(VScrollBar))
                     {
                         ctrl.Width = 10;
@@ -522,7 +522,7 @@ namespace AT.UI
                 }
                 foreach (Control ctrl in this.mainGridItem.Controls)
                 {
-                    Type typ = (Type)ctrl.GetType();
+                    Type typ = ctrl.GetType();
                     if (typ == typeof(VScrollBar))
                     {
                         ctrl.Width = 10;
