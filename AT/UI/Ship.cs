@@ -111,11 +111,9 @@ namespace AT.UI
         }
         private string GetSelectedLocation()
         {
-            string locationid;
             try
             {
-                locationid = ((DictionaryEntry)this.comboBoxToLOC.SelectedItem).Value.ToString();
-                return locationid;
+                return ((DictionaryEntry)this.comboBoxToLOC.SelectedItem).Value.ToString();
             }
             catch (Exception ex)
             {
