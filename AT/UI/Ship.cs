@@ -852,7 +852,7 @@ namespace AT.UI
                 {
                     return;
                 }
-                if (Data.SharedResourcePool.Instance.mSelectedShipTP.Completed) {; return; }
+                if (Data.SharedResourcePool.Instance.mSelectedShipTP.Completed) { return; }
                 //Check if reached Expected Count
                 if (SharedResourcePool.Instance.intSQty == SharedResourcePool.Instance.intEQty)
                 {
