@@ -1267,8 +1267,8 @@ namespace AT.UI
                 this.Close();
                 this.Dispose();
                 System.Diagnostics.Process.GetCurrentProcess().Close();
-                SelectShipTP frmSelTransType = new SelectShipTP();
-                  frmSelTransType.Show();
+                SelectShipTP objSelectShipTP = new SelectShipTP();
+                  objSelectShipTP.Show();
                 #endregion
             }
             catch (Exception ex)
