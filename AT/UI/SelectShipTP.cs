@@ -38,7 +38,7 @@ namespace AT.UI
             InitializeComponent();
             objDataTable = new System.Data.DataTable();
             objDataGridTableStyle = new DataGridTableStyle();
-            this.Name = ((Label)objHeaderPanel.HeaderText).Text = "Select TP";
+            this.Name = objHeaderPanel.HeaderText.Text = "Select TP";
 
             Init();
 
