@@ -48,12 +48,12 @@ namespace AT.UI
             UpdateData();
         }
 
-        void GetDataTable(int p, int p_2)
+        void GetDataTable(int intPageIndex, int intPageSize)
         {
             try
             {
-                if (SharedResourcePool.Instance.mShipTPList.Count >= (p_2 * (p)))
-                    for (int i = (p_2 * p); i < (p_2 * (p + 1)) && i < SharedResourcePool.Instance.mShipTPList.Count; i++)
+                if (SharedResourcePool.Instance.mShipTPList.Count >= (intPageSize * (intPageIndex)))
+                    for (int i = (intPageSize * intPageIndex); i < (intPageSize * (intPageIndex + 1)) && i < SharedResourcePool.Instance.mShipTPList.Count; i++)
                     {
                         objDataTable.Rows.Add(SharedResourcePool.Instance.mShipTPList[i].ID, SharedResourcePool.Instance.mShipTPList[i].DestinationLocID,SharedResourcePool.Instance.mShipTPList[i].VehicleNo);
                     }
