@@ -709,7 +709,7 @@ namespace AT.UI
                     this.lblShipMsg.Text = Data.SharedResourcePool.Instance.mSelectedShipTP.ID;
                 }
                 this.lblShipMsg.TextAlign = ContentAlignment.TopCenter;
-                this.lblShipMsg.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width, 20);
+                this.lblShipMsg.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightLbl);
                 this.lblShipMsg.Location = new System.Drawing.Point(Screen.PrimaryScreen.Bounds.X, this.objHeaderPanel.Bounds.Bottom + lblShipMsg.Bounds.Height / 2);            
                 // 
                 // btnBack
@@ -719,9 +719,9 @@ namespace AT.UI
                 this.btnBack.Name = "btnBack";
                 if (Data.SharedResourcePool.Instance.mSelectedShipTP.Completed ||Data.SharedResourcePool.Instance.mJoinTransaction)
                 {
-                    this.btnBack.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width, 40);
+                    this.btnBack.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightBtn);
                 }
-                else { this.btnBack.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 2, 40); }
+                else { this.btnBack.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn); }
               
                 this.btnBack.TabIndex = 5;
                 this.btnBack.Location = new System.Drawing.Point(Screen.PrimaryScreen.Bounds.Location.X, Screen.PrimaryScreen.WorkingArea.Height - btnBack.Height);
@@ -734,7 +734,7 @@ namespace AT.UI
                 this.btnShip.BackColor = SharedResourcePool.Instance.ThemeBackColor;
                 this.btnShip.ForeColor = SharedResourcePool.Instance.ThemeTextColor;
                 this.btnShip.Name = "btnSubmit";
-                this.btnShip.Size = new System.Drawing.Size((Screen.PrimaryScreen.Bounds.Width /2), 40);
+                this.btnShip.Size = new System.Drawing.Size((Screen.PrimaryScreen.Bounds.Width /2), SharedResourcePool.HeightBtn);
                 this.btnShip.TabIndex = 4;
                 this.btnShip.Text = "Complete";
                 this.btnShip.Font = new System.Drawing.Font("Tahoma", 11, FontStyle.Bold); 
@@ -746,7 +746,7 @@ namespace AT.UI
                 this.lblScannedTag.Font = new System.Drawing.Font("Tahoma", 13F, System.Drawing.FontStyle.Bold);
                 this.lblScannedTag.ForeColor = SharedResourcePool.Instance.ThemeBackColor;
                 this.lblScannedTag.Name = "lblScannedTag";
-                this.lblScannedTag.Size = new System.Drawing.Size(240, 20);
+                this.lblScannedTag.Size = new System.Drawing.Size(240, SharedResourcePool.HeightLbl);
                 this.lblScannedTag.Text = string.Empty;
                 this.lblScannedTag.TextAlign = ContentAlignment.TopCenter;                           
 
