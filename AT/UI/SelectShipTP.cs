@@ -95,13 +95,13 @@ namespace AT.UI
                 lblSelectTP.Name = "lblSelectTP";
                 lblSelectTP.Text = "Select TP from list below.";
                 lblSelectTP.TextAlign = ContentAlignment.TopRight;
-                lblSelectTP.Size = new Size(Screen.PrimaryScreen.WorkingArea.Width, 20);
+                lblSelectTP.Size = new Size(Screen.PrimaryScreen.WorkingArea.Width, SharedResourcePool.HeightLbl);
                 lblSelectTP.Location = new Point(Screen.PrimaryScreen.Bounds.X, objHeaderPanel.Bounds.Bottom + lblSelectTP.Bounds.Height / 2);
 
                 btnBack.BackColor = SharedResourcePool.Instance.ThemeBackColor;
                 btnBack.ForeColor = SharedResourcePool.Instance.ThemeTextColor;
                 btnBack.Name = "btnBack";
-                btnBack.Size = new System.Drawing.Size(Screen.PrimaryScreen.WorkingArea.Width, 40);
+                btnBack.Size = new System.Drawing.Size(Screen.PrimaryScreen.WorkingArea.Width, SharedResourcePool.HeightBtn);
                 btnBack.TabIndex = 5;
                 btnBack.Location = new System.Drawing.Point(Screen.PrimaryScreen.Bounds.Location.X, Screen.PrimaryScreen.WorkingArea.Height - btnBack.Height);
                 btnBack.Font = new System.Drawing.Font("Tahoma", 11, FontStyle.Bold);
@@ -111,7 +111,7 @@ namespace AT.UI
                 btnNext.BackColor = SharedResourcePool.Instance.ThemeBackColor;
                 btnNext.ForeColor = SharedResourcePool.Instance.ThemeTextColor;
                 btnNext.Name = "btnNext";
-                btnNext.Size = new System.Drawing.Size(Screen.PrimaryScreen.WorkingArea.Width/2, 40);
+                btnNext.Size = new System.Drawing.Size(Screen.PrimaryScreen.WorkingArea.Width/2, SharedResourcePool.HeightBtn);
                 btnNext.TabIndex = 4;
                 btnNext.Text = "Next";
                 btnNext.Font = new System.Drawing.Font("Tahoma", 11, FontStyle.Bold);
@@ -413,9 +413,9 @@ namespace AT.UI
                 btnNextNav.Text = ">>";
                 btnNextNav.Click += new System.EventHandler(btnNextNav_Click);
 
-                btnBackNav.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 4, 40);
-                btnNextNav.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 4, 40);
-                btnBack.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                btnBackNav.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 4, SharedResourcePool.HeightBtn);
+                btnNextNav.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 4, SharedResourcePool.HeightBtn);
+                btnBack.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
 
                 btnBackNav.Location = new System.Drawing.Point(Screen.PrimaryScreen.Bounds.X, Screen.PrimaryScreen.WorkingArea.Height - btnBackNav.Height);
                 btnBack.Location = new System.Drawing.Point(Screen.PrimaryScreen.Bounds.X + btnBackNav.Right, Screen.PrimaryScreen.WorkingArea.Height - btnBack.Height);
