@@ -38,7 +38,7 @@ namespace AT.UI
             InitializeComponent();
             objDataTable = new System.Data.DataTable();
             objDataGridTableStyle = new DataGridTableStyle();
-            this.Name = ((Label)objHeaderPanel.HeaderText).Text = "Select TP";
+            this.Name = objHeaderPanel.HeaderText.Text = "Select TP";
 
             Init();
 
@@ -48,12 +48,12 @@ namespace AT.UI
             UpdateData();
         }
 
-        void GetDataTable(int p, int p_2)
+        void GetDataTable(int intPageIndex, int intPageSize)
         {
             try
             {
-                if (SharedResourcePool.Instance.mShipTPList.Count >= (p_2 * (p)))
-                    for (int i = (p_2 * p); i < (p_2 * (p + 1)) && i < SharedResourcePool.Instance.mShipTPList.Count; i++)
+                if (SharedResourcePool.Instance.mShipTPList.Count >= (intPageSize * (intPageIndex)))
+                    for (int i = (intPageSize * intPageIndex); i < (intPageSize * (intPageIndex + 1)) && i < SharedResourcePool.Instance.mShipTPList.Count; i++)
                     {
                         objDataTable.Rows.Add(SharedResourcePool.Instance.mShipTPList[i].ID, SharedResourcePool.Instance.mShipTPList[i].DestinationLocID,SharedResourcePool.Instance.mShipTPList[i].VehicleNo);
                     }
@@ -95,13 +95,13 @@ namespace AT.UI
                 lblSelectTP.Name = "lblSelectTP";
                 lblSelectTP.Text = "Select TP from list below.";
                 lblSelectTP.TextAlign = ContentAlignment.TopRight;
-                lblSelectTP.Size = new Size(Screen.PrimaryScreen.WorkingArea.Width, 20);
+                lblSelectTP.Size = new Size(Screen.PrimaryScreen.WorkingArea.Width, SharedResourcePool.HeightLbl);
                 lblSelectTP.Location = new Point(Screen.PrimaryScreen.Bounds.X, objHeaderPanel.Bounds.Bottom + lblSelectTP.Bounds.Height / 2);
 
                 btnBack.BackColor = SharedResourcePool.Instance.ThemeBackColor;
                 btnBack.ForeColor = SharedResourcePool.Instance.ThemeTextColor;
                 btnBack.Name = "btnBack";
-                btnBack.Size = new System.Drawing.Size(Screen.PrimaryScreen.WorkingArea.Width, 40);
+                btnBack.Size = new System.Drawing.Size(Screen.PrimaryScreen.WorkingArea.Width, SharedResourcePool.HeightBtn);
                 btnBack.TabIndex = 5;
                 btnBack.Location = new System.Drawing.Point(Screen.PrimaryScreen.Bounds.Location.X, Screen.PrimaryScreen.WorkingArea.Height - btnBack.Height);
                 btnBack.Font = new System.Drawing.Font("Tahoma", 11, FontStyle.Bold);
@@ -111,7 +111,7 @@ namespace AT.UI
                 btnNext.BackColor = SharedResourcePool.Instance.ThemeBackColor;
                 btnNext.ForeColor = SharedResourcePool.Instance.ThemeTextColor;
                 btnNext.Name = "btnNext";
-                btnNext.Size = new System.Drawing.Size(Screen.PrimaryScreen.WorkingArea.Width/2, 40);
+                btnNext.Size = new System.Drawing.Size(Screen.PrimaryScreen.WorkingArea.Width/2, SharedResourcePool.HeightBtn);
                 btnNext.TabIndex = 4;
                 btnNext.Text = "Next";
                 btnNext.Font = new System.Drawing.Font("Tahoma", 11, FontStyle.Bold);
@@ -413,9 +413,9 @@ namespace AT.UI
                 btnNextNav.Text = ">>";
                 btnNextNav.Click += new System.EventHandler(btnNextNav_Click);
 
-                btnBackNav.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 4, 40);
-                btnNextNav.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 4, 40);
-                btnBack.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                btnBackNav.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 4, SharedResourcePool.HeightBtn);
+                btnNextNav.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 4, SharedResourcePool.HeightBtn);
+                btnBack.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
 
                 btnBackNav.Location = new System.Drawing.Point(Screen.PrimaryScreen.Bounds.X, Screen.PrimaryScreen.WorkingArea.Height - btnBackNav.Height);
                 btnBack.Location = new System.Drawing.Point(Screen.PrimaryScreen.Bounds.X + btnBackNav.Right, Screen.PrimaryScreen.WorkingArea.Height - btnBack.Height);

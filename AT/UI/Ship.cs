@@ -111,11 +111,9 @@ namespace AT.UI
         }
         private string GetSelectedLocation()
         {
-            string locationid;
             try
             {
-                locationid = ((DictionaryEntry)this.comboBoxToLOC.SelectedItem).Value.ToString();
-                return locationid;
+                return ((DictionaryEntry)this.comboBoxToLOC.SelectedItem).Value.ToString();
             }
             catch (Exception ex)
             {
@@ -187,7 +185,7 @@ namespace AT.UI
                 }
                 foreach (Control ctrl in this.mainGrid.Controls)
                 {
-                    Type typ = (Type)ctrl.GetType();
+                    Type typ = ctrl.GetType();
                     if ( typ== typeof(VScrollBar))
                     {
                         ctrl.Width = 3;
@@ -379,7 +377,7 @@ namespace AT.UI
                 }
                 foreach (Control ctrl in this.mainGridCase.Controls)
                 {
-                    Type typ = (Type)ctrl.GetType();
+                    Type typ = ctrl.GetType();
                     if (typ == typeof(VScrollBar))
                     {
                         ctrl.Width = 10;
@@ -522,7 +520,7 @@ namespace AT.UI
                 }
                 foreach (Control ctrl in this.mainGridItem.Controls)
                 {
-                    Type typ = (Type)ctrl.GetType();
+                    Type typ = ctrl.GetType();
                     if (typ == typeof(VScrollBar))
                     {
                         ctrl.Width = 10;
@@ -711,7 +709,7 @@ namespace AT.UI
                     this.lblShipMsg.Text = Data.SharedResourcePool.Instance.mSelectedShipTP.ID;
                 }
                 this.lblShipMsg.TextAlign = ContentAlignment.TopCenter;
-                this.lblShipMsg.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width, 20);
+                this.lblShipMsg.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightLbl);
                 this.lblShipMsg.Location = new System.Drawing.Point(Screen.PrimaryScreen.Bounds.X, this.objHeaderPanel.Bounds.Bottom + lblShipMsg.Bounds.Height / 2);            
                 // 
                 // btnBack
@@ -721,9 +719,9 @@ namespace AT.UI
                 this.btnBack.Name = "btnBack";
                 if (Data.SharedResourcePool.Instance.mSelectedShipTP.Completed ||Data.SharedResourcePool.Instance.mJoinTransaction)
                 {
-                    this.btnBack.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width, 40);
+                    this.btnBack.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightBtn);
                 }
-                else { this.btnBack.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 2, 40); }
+                else { this.btnBack.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn); }
               
                 this.btnBack.TabIndex = 5;
                 this.btnBack.Location = new System.Drawing.Point(Screen.PrimaryScreen.Bounds.Location.X, Screen.PrimaryScreen.WorkingArea.Height - btnBack.Height);
@@ -736,7 +734,7 @@ namespace AT.UI
                 this.btnShip.BackColor = SharedResourcePool.Instance.ThemeBackColor;
                 this.btnShip.ForeColor = SharedResourcePool.Instance.ThemeTextColor;
                 this.btnShip.Name = "btnSubmit";
-                this.btnShip.Size = new System.Drawing.Size((Screen.PrimaryScreen.Bounds.Width /2), 40);
+                this.btnShip.Size = new System.Drawing.Size((Screen.PrimaryScreen.Bounds.Width /2), SharedResourcePool.HeightBtn);
                 this.btnShip.TabIndex = 4;
                 this.btnShip.Text = "Complete";
                 this.btnShip.Font = new System.Drawing.Font("Tahoma", 11, FontStyle.Bold); 
@@ -748,7 +746,7 @@ namespace AT.UI
                 this.lblScannedTag.Font = new System.Drawing.Font("Tahoma", 13F, System.Drawing.FontStyle.Bold);
                 this.lblScannedTag.ForeColor = SharedResourcePool.Instance.ThemeBackColor;
                 this.lblScannedTag.Name = "lblScannedTag";
-                this.lblScannedTag.Size = new System.Drawing.Size(240, 20);
+                this.lblScannedTag.Size = new System.Drawing.Size(240, SharedResourcePool.HeightLbl);
                 this.lblScannedTag.Text = string.Empty;
                 this.lblScannedTag.TextAlign = ContentAlignment.TopCenter;                           
 
@@ -854,7 +852,7 @@ namespace AT.UI
                 {
                     return;
                 }
-                if (Data.SharedResourcePool.Instance.mSelectedShipTP.Completed) {; return; }
+                if (Data.SharedResourcePool.Instance.mSelectedShipTP.Completed) { return; }
                 //Check if reached Expected Count
                 if (SharedResourcePool.Instance.intSQty == SharedResourcePool.Instance.intEQty)
                 {
@@ -1269,8 +1267,8 @@ namespace AT.UI
                 this.Close();
                 this.Dispose();
                 System.Diagnostics.Process.GetCurrentProcess().Close();
-                SelectShipTP frmSelTransType = new SelectShipTP();
-                  frmSelTransType.Show();
+                SelectShipTP objSelectShipTP = new SelectShipTP();
+                  objSelectShipTP.Show();
                 #endregion
             }
             catch (Exception ex)
