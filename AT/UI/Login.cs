@@ -207,8 +207,8 @@ public class Login : AT.UI.Base
                 this.Name = "Login";
                 this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
                 this.ResumeLayout(false);
-                ( ( Stream )Login_headerimage ).Close();
-                ( ( Stream )Login_headerimage ).Dispose();
+                Login_headerimage.Close();
+                Login_headerimage.Dispose();
             }
             catch ( Exception )
             {

@@ -324,10 +324,10 @@ namespace AT.UI
 
 
                 Controls.Add(lblShipMsg);
-                Controls.Add(btnBack as Control);
-                Controls.Add(btnTrack as Control);
-                Controls.Add(txtBarCode as Control);
-                Controls.Add(btnVerify as Control);
+                Controls.Add(btnBack);
+                Controls.Add(btnTrack);
+                Controls.Add(txtBarCode);
+                Controls.Add(btnVerify);
                 ResumeLayout();
             }
             catch (Exception)
