@@ -443,8 +443,7 @@ namespace AT.UI
                 FreeReaderEX();
                 this.Dispose();
                 this.Close();
-                Process procs = Process.GetCurrentProcess();
-                procs.Dispose();
+                Process.GetCurrentProcess().Dispose();
                 Process.GetCurrentProcess().Close();
             }
             catch (Exception ex)

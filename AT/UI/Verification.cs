@@ -1129,8 +1129,7 @@ namespace AT.UI
                 //Close the current form
                 this.Close();
 
-                Process currProcess = Process.GetCurrentProcess();
-                currProcess.Dispose();
+                Process.GetCurrentProcess().Dispose();
                 Process.GetCurrentProcess().Close();
             }
             catch (Exception)
