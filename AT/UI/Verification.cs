@@ -880,8 +880,8 @@ namespace AT.UI
                 btnTrack.Location = new Point(Screen.PrimaryScreen.Bounds.X + btnBack.Size.Width, Screen.PrimaryScreen.Bounds.Height - btnTrack.Height);
                 btnTrack.Visible = true;
                 this.ResumeLayout();
-                if (SharedResourcePool.Instance.RawTag.ToLower().StartsWith("TP".ToLower()) ||
-                    SharedResourcePool.Instance.RawTag.ToLower().StartsWith("ASN".ToLower()))
+                if (SharedResourcePool.Instance.RawTag.ToLower().StartsWith(SharedResourcePool.MATCHCHARTP.ToLower()) ||
+                    SharedResourcePool.Instance.RawTag.ToLower().StartsWith(SharedResourcePool.MATCHCHARASN.ToLower()))
                 {
 
                     lblName.Text = "To Location";
@@ -1028,8 +1028,8 @@ namespace AT.UI
                 //This region introduce special processing for track and trace requirement.
                 //If the document is TP which carries multiple items then the layout would be different. 
                 //Accomodate multiple line length for text 
-                if (SharedResourcePool.Instance.RawTag.ToLower().StartsWith("TP".ToLower()) ||
-                    SharedResourcePool.Instance.RawTag.ToLower().StartsWith("ASN".ToLower()))
+                if (SharedResourcePool.Instance.RawTag.ToLower().StartsWith(SharedResourcePool.MATCHCHARTP.ToLower()) ||
+                    SharedResourcePool.Instance.RawTag.ToLower().StartsWith(SharedResourcePool.MATCHCHARASN.ToLower()))
                 {
                     lblName.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 40);
                     lblQuantity.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 20);
