@@ -251,7 +251,7 @@ namespace AT.UI
         {
             try
             {
-                if (intTriggerState == 65280)
+                if (intTriggerState == 0xFF00)
                 {
                     SharedResourcePool.Instance.mBarCodeReader.OpenScanner();
                     SharedResourcePool.Instance.mBarCodeReader.DoScan = true;
