@@ -177,7 +177,7 @@ public class Login : AT.UI.Base
                 this.btnCancel.Font = new System.Drawing.Font("Tahoma", 10F, System.Drawing.FontStyle.Bold);
                 this.btnCancel.ForeColor = SharedResourcePool.Instance.ThemeTextColor;
                 this.btnCancel.Name = "btnCancel";
-                this.btnCancel.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                this.btnCancel.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                 this.btnCancel.TabIndex = 4;
                 this.btnCancel.Text = "Exit";
                 this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
@@ -188,7 +188,7 @@ public class Login : AT.UI.Base
                 this.btnSetting.Font = new System.Drawing.Font("Tahoma", 10F, System.Drawing.FontStyle.Bold);
                 this.btnSetting.ForeColor = SharedResourcePool.Instance.ThemeTextColor;
                 this.btnSetting.Name = "btnSetting";
-                this.btnSetting.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                this.btnSetting.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                 this.btnSetting.TabIndex = 5;
                 this.btnSetting.Text = "Setting";
                 this.btnSetting.Click += new System.EventHandler(this.btnSetting_Click);

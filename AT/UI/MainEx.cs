@@ -313,7 +313,7 @@ namespace AT.UI
                 btnLogOut.Font = new Font("Tahoma", 11, FontStyle.Bold);
                 btnLogOut.ForeColor = SharedResourcePool.Instance.ThemeTextColor;
                 btnLogOut.Name = "btnLogOut";
-                btnLogOut.Size = new Size(Screen.PrimaryScreen.Bounds.Width, 40);
+                btnLogOut.Size = new Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightBtn);
                 btnLogOut.TabIndex = 3;
                 btnLogOut.Text = "Logout";
                 btnLogOut.Click += new EventHandler(btnLogOut_Click);

@@ -128,7 +128,7 @@ namespace AT.UI
                 this.btnBack.BackColor = Data.SharedResourcePool.Instance.ThemeBackColor;
                 this.btnBack.ForeColor = Data.SharedResourcePool.Instance.ThemeTextColor;
                 this.btnBack.Name = "btnBack";
-                this.btnBack.Size = new System.Drawing.Size(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width, 40);
+                this.btnBack.Size = new System.Drawing.Size(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightBtn);
                 this.btnBack.TabIndex = 5;
                 this.btnBack.Location = new Point(Screen.PrimaryScreen.Bounds.Location.X, Screen.PrimaryScreen.WorkingArea.Height - this.btnBack.Height);
                 this.btnBack.Font = new System.Drawing.Font("Tahoma", 11F, System.Drawing.FontStyle.Bold);
@@ -142,7 +142,7 @@ namespace AT.UI
                 this.btnReplace.BackColor = Data.SharedResourcePool.Instance.ThemeBackColor;
                 this.btnReplace.ForeColor = Data.SharedResourcePool.Instance.ThemeTextColor;
                 this.btnReplace.Name = "btnRePack";
-                this.btnReplace.Size = new System.Drawing.Size(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                this.btnReplace.Size = new System.Drawing.Size(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                 this.btnReplace.TabIndex = 4;
                 this.btnReplace.Text = "Replace";
                 this.btnReplace.Font = new System.Drawing.Font("Tahoma", 11F, System.Drawing.FontStyle.Bold);
@@ -359,11 +359,11 @@ namespace AT.UI
         {
             try
             {
-                this.btnBack.Size = new System.Drawing.Size(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                this.btnBack.Size = new System.Drawing.Size(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                 this.btnBack.Location = new Point(Screen.PrimaryScreen.Bounds.Location.X, Screen.PrimaryScreen.WorkingArea.Height - this.btnBack.Height);
 
                 this.btnReplace.Visible = true;
-                this.btnReplace.Size = new System.Drawing.Size(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                this.btnReplace.Size = new System.Drawing.Size(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                 this.btnReplace.Location = new System.Drawing.Point(Screen.PrimaryScreen.Bounds.X + this.btnBack.Size.Width, Screen.PrimaryScreen.WorkingArea.Height - this.btnReplace.Height);
 
             }

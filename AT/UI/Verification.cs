@@ -282,7 +282,7 @@ namespace AT.UI
                 btnTrack.BackColor = SharedResourcePool.Instance.ThemeBackColor;
                 btnTrack.ForeColor = SharedResourcePool.Instance.ThemeTextColor;
                 btnTrack.Name = "btnTrack";
-                btnTrack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                btnTrack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                 btnTrack.TabIndex = 4;
                 if (SharedResourcePool.Instance.strOperationID == "IN" ||
                     SharedResourcePool.Instance.strOperationID == "OUT")
@@ -300,11 +300,11 @@ namespace AT.UI
                 btnBack.Name = "btnBack";
                 if (!btnTrack.Visible)
                 {
-                    btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, 40);
+                    btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightBtn);
                 }
                 else
                 {
-                    btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                    btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                 }
                 btnBack.TabIndex = 5;
                 btnBack.Location = new Point(Screen.PrimaryScreen.Bounds.Location.X, Screen.PrimaryScreen.WorkingArea.Height - btnBack.Height);
@@ -397,7 +397,7 @@ namespace AT.UI
         {
             try
             {
-                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, 40);
+                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightBtn);
                 btnTrack.Visible = false;
             }
             catch (Exception)
@@ -447,11 +447,11 @@ namespace AT.UI
         {
             try
             {
-                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                 btnBack.Location = new Point(Screen.PrimaryScreen.Bounds.Location.X, Screen.PrimaryScreen.WorkingArea.Height - btnBack.Height);
                 btnTrack.Visible = true;
 
-                btnTrack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                btnTrack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                 btnTrack.Location = new Point(Screen.PrimaryScreen.Bounds.X + btnBack.Size.Width, Screen.PrimaryScreen.WorkingArea.Height - btnTrack.Height);
             }
             catch (Exception)
@@ -876,7 +876,7 @@ namespace AT.UI
             try
             {
                 this.SuspendLayout();
-                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                 btnTrack.Location = new Point(Screen.PrimaryScreen.Bounds.X + btnBack.Size.Width, Screen.PrimaryScreen.Bounds.Height - btnTrack.Height);
                 btnTrack.Visible = true;
                 this.ResumeLayout();
@@ -968,7 +968,7 @@ namespace AT.UI
 
                 btnTrack.Visible = false;
 
-                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, 40);
+                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightBtn);
 
                 btnTrack.Location = new Point(Screen.PrimaryScreen.Bounds.X + btnBack.Size.Width, Screen.PrimaryScreen.WorkingArea.Height - btnTrack.Height);
 
@@ -1045,7 +1045,7 @@ namespace AT.UI
                     lblQuantityRes.Location = new Point(lblQuantity.Bounds.Right + 20, lblName.Bounds.Bottom + 4);
                     lblVolumeRes.Location = new Point(lblVolume.Bounds.Right + 20, lblQuantity.Bounds.Bottom + 4);
                     lblStatusRes.Location = new Point(lblStatus.Bounds.Right + 20, lblVolume.Bounds.Bottom + 4);
-                    btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, 40);
+                    btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightBtn);
                     btnTrack.Visible = false;
                 }
                 else
@@ -1064,7 +1064,7 @@ namespace AT.UI
                     lblQuantityRes.Location = new Point(lblQuantity.Bounds.Right + 20, lblName.Bounds.Bottom + 10);
                     lblVolumeRes.Location = new Point(lblVolume.Bounds.Right + 20, lblQuantity.Bounds.Bottom + 10);
                     lblStatusRes.Location = new Point(lblStatus.Bounds.Right + 20, lblVolume.Bounds.Bottom + 10);
-                    btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                    btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                     btnTrack.Visible = true;
                 }
 
