@@ -108,7 +108,7 @@ namespace AT.UI
                 //  
                 // txtDamageBarCode
                 //
-                txtDamageBarCode.Size = new Size(Screen.PrimaryScreen.Bounds.Width - ((Screen.PrimaryScreen.Bounds.Width * PADDINGX) / 100), 20);
+                txtDamageBarCode.Size = new Size(Screen.PrimaryScreen.Bounds.Width - ((Screen.PrimaryScreen.Bounds.Width * PADDINGX) / 100), SharedResourcePool.HeightLbl);
                 txtDamageBarCode.Location = new Point(Screen.PrimaryScreen.Bounds.Location.X + PADDINGX, this.objHeaderPanel.Bounds.Bottom + (txtDamageBarCode.Bounds.Height / 2));
                 txtDamageBarCode.Text = "Scan barcode of damage bottle.";
                 txtDamageBarCode.BackColor = Color.Red;
@@ -116,7 +116,7 @@ namespace AT.UI
                 //
                 // txtReplaceBarCode
                 //
-                txtReplaceBarCode.Size = new Size(Screen.PrimaryScreen.Bounds.Width - ((Screen.PrimaryScreen.Bounds.Width * PADDINGX) / 100), 20);
+                txtReplaceBarCode.Size = new Size(Screen.PrimaryScreen.Bounds.Width - ((Screen.PrimaryScreen.Bounds.Width * PADDINGX) / 100), SharedResourcePool.HeightLbl);
                 txtReplaceBarCode.Location = new Point(Screen.PrimaryScreen.Bounds.Location.X + PADDINGX, this.txtDamageBarCode.Bounds.Bottom + (txtDamageBarCode.Bounds.Height / 2));
                 txtReplaceBarCode.Text = "Scan barcode of new bottle.";
                 txtReplaceBarCode.BackColor = Color.Green;

@@ -260,7 +260,7 @@ namespace AT.UI
                 txtBarCode = new TextBox();
                 btnVerify = new Button();
                 lblShipMsg.Text = "Scan Barcode of item to verify.";
-                lblShipMsg.Size = new Size(Screen.PrimaryScreen.Bounds.Width, 20);
+                lblShipMsg.Size = new Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightLbl);
                 lblShipMsg.Location = new Point(Screen.PrimaryScreen.Bounds.Top, objHeaderPanel.Bounds.Bottom + lblShipMsg.Bounds.Height / 2);
                 txtBarCode.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 35 / 100, 20);
                 txtBarCode.Location = new Point(Screen.PrimaryScreen.Bounds.Location.X + 20, lblShipMsg.Bounds.Bottom + 4);
@@ -318,7 +318,7 @@ namespace AT.UI
                 lblScannedTag.ForeColor = SharedResourcePool.Instance.ThemeBackColor;
                 lblScannedTag.Location = new Point(3, 55);
                 lblScannedTag.Name = "lblScannedTag";
-                lblScannedTag.Size = new Size(240, 20);
+                lblScannedTag.Size = new Size(240, SharedResourcePool.HeightLbl);
                 lblScannedTag.Text = string.Empty;
                 lblScannedTag.TextAlign = ContentAlignment.TopCenter;
 
@@ -1017,7 +1017,7 @@ namespace AT.UI
                 lblVolume.Location = new Point(panelVerification.Bounds.Left + 5, lblQuantity.Bounds.Bottom + lblVolume.Height / 2);
                 lblStatus.Location = new Point(panelVerification.Bounds.Left + 5, lblVolume.Bounds.Bottom + lblStatus.Height / 2);
 
-                lblNameRes.Size = new Size(Screen.PrimaryScreen.Bounds.Width - lblNameRes.Bounds.Left, 20);
+                lblNameRes.Size = new Size(Screen.PrimaryScreen.Bounds.Width - lblNameRes.Bounds.Left, SharedResourcePool.HeightLbl);
                 lblNameRes.Location = new Point(lblName.Bounds.Right + lblName.Bounds.Height, lblName.Height);
                 lblQuantityRes.Location = new Point(lblQuantity.Bounds.Right + lblName.Bounds.Height, lblName.Bounds.Bottom + lblName.Height / 2);
                 lblVolumeRes.Location = new Point(lblVolume.Bounds.Right + lblName.Bounds.Height, lblQuantity.Bounds.Bottom + lblName.Height / 2);
@@ -1032,9 +1032,9 @@ namespace AT.UI
                     SharedResourcePool.Instance.RawTag.ToLower().StartsWith(SharedResourcePool.MATCHCHARASN.ToLower()))
                 {
                     lblName.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 40);
-                    lblQuantity.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 20);
+                    lblQuantity.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, SharedResourcePool.HeightLbl);
                     lblVolume.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 40);
-                    lblStatus.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 20);
+                    lblStatus.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, SharedResourcePool.HeightLbl);
                     lblNameRes.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 40);
                     lblVolumeRes.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 40);
                     lblName.Location = new Point(panelVerification.Bounds.Left + 5, 20);
@@ -1050,12 +1050,12 @@ namespace AT.UI
                 }
                 else
                 {
-                    lblName.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 20);
-                    lblQuantity.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 20);
-                    lblVolume.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 20);
-                    lblStatus.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 20);
-                    lblNameRes.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 20);
-                    lblVolumeRes.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 20);
+                    lblName.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, SharedResourcePool.HeightLbl);
+                    lblQuantity.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, SharedResourcePool.HeightLbl);
+                    lblVolume.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, SharedResourcePool.HeightLbl);
+                    lblStatus.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, SharedResourcePool.HeightLbl);
+                    lblNameRes.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, SharedResourcePool.HeightLbl);
+                    lblVolumeRes.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, SharedResourcePool.HeightLbl);
                     lblName.Location = new Point(panelVerification.Bounds.Left + 5, 20);
                     lblQuantity.Location = new Point(panelVerification.Bounds.Left + 5, lblName.Bounds.Bottom + 10);
                     lblVolume.Location = new Point(panelVerification.Bounds.Left + 5, lblQuantity.Bounds.Bottom + 10);
