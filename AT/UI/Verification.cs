@@ -263,7 +263,7 @@ namespace AT.UI
                 lblShipMsg.Size = new Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightLbl);
                 lblShipMsg.Location = new Point(Screen.PrimaryScreen.Bounds.Top, objHeaderPanel.Bounds.Bottom + lblShipMsg.Bounds.Height / 2);
                 txtBarCode.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 35 / 100, 20);
-                txtBarCode.Location = new Point(Screen.PrimaryScreen.Bounds.Location.X + 20, lblShipMsg.Bounds.Bottom + 4);
+                txtBarCode.Location = new Point(Screen.PrimaryScreen.Bounds.Location.X + PADDINGX, lblShipMsg.Bounds.Bottom + 4);
                 btnVerify.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 80 / 100, 26);
                 btnVerify.Location = new Point(txtBarCode.Right + 10, lblShipMsg.Bounds.Bottom + 4);
                 btnVerify.BackColor = SharedResourcePool.Instance.ThemeBackColor;
