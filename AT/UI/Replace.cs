@@ -108,7 +108,7 @@ namespace AT.UI
                 //  
                 // txtDamageBarCode
                 //
-                txtDamageBarCode.Size = new Size(Screen.PrimaryScreen.Bounds.Width - ((Screen.PrimaryScreen.Bounds.Width * PADDINGX) / 100), 20);
+                txtDamageBarCode.Size = new Size(Screen.PrimaryScreen.Bounds.Width - ((Screen.PrimaryScreen.Bounds.Width * PADDINGX) / 100), SharedResourcePool.HeightLbl);
                 txtDamageBarCode.Location = new Point(Screen.PrimaryScreen.Bounds.Location.X + PADDINGX, this.objHeaderPanel.Bounds.Bottom + (txtDamageBarCode.Bounds.Height / 2));
                 txtDamageBarCode.Text = "Scan barcode of damage bottle.";
                 txtDamageBarCode.BackColor = Color.Red;
@@ -116,7 +116,7 @@ namespace AT.UI
                 //
                 // txtReplaceBarCode
                 //
-                txtReplaceBarCode.Size = new Size(Screen.PrimaryScreen.Bounds.Width - ((Screen.PrimaryScreen.Bounds.Width * PADDINGX) / 100), 20);
+                txtReplaceBarCode.Size = new Size(Screen.PrimaryScreen.Bounds.Width - ((Screen.PrimaryScreen.Bounds.Width * PADDINGX) / 100), SharedResourcePool.HeightLbl);
                 txtReplaceBarCode.Location = new Point(Screen.PrimaryScreen.Bounds.Location.X + PADDINGX, this.txtDamageBarCode.Bounds.Bottom + (txtDamageBarCode.Bounds.Height / 2));
                 txtReplaceBarCode.Text = "Scan barcode of new bottle.";
                 txtReplaceBarCode.BackColor = Color.Green;
@@ -128,7 +128,7 @@ namespace AT.UI
                 this.btnBack.BackColor = Data.SharedResourcePool.Instance.ThemeBackColor;
                 this.btnBack.ForeColor = Data.SharedResourcePool.Instance.ThemeTextColor;
                 this.btnBack.Name = "btnBack";
-                this.btnBack.Size = new System.Drawing.Size(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width, 40);
+                this.btnBack.Size = new System.Drawing.Size(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightBtn);
                 this.btnBack.TabIndex = 5;
                 this.btnBack.Location = new Point(Screen.PrimaryScreen.Bounds.Location.X, Screen.PrimaryScreen.WorkingArea.Height - this.btnBack.Height);
                 this.btnBack.Font = new System.Drawing.Font("Tahoma", 11F, System.Drawing.FontStyle.Bold);
@@ -142,7 +142,7 @@ namespace AT.UI
                 this.btnReplace.BackColor = Data.SharedResourcePool.Instance.ThemeBackColor;
                 this.btnReplace.ForeColor = Data.SharedResourcePool.Instance.ThemeTextColor;
                 this.btnReplace.Name = "btnRePack";
-                this.btnReplace.Size = new System.Drawing.Size(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                this.btnReplace.Size = new System.Drawing.Size(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                 this.btnReplace.TabIndex = 4;
                 this.btnReplace.Text = "Replace";
                 this.btnReplace.Font = new System.Drawing.Font("Tahoma", 11F, System.Drawing.FontStyle.Bold);
@@ -251,7 +251,7 @@ namespace AT.UI
         {
             try
             {
-                if (intTriggerState == 65280)
+                if (intTriggerState == 0xFF00)
                 {
                     SharedResourcePool.Instance.mBarCodeReader.OpenScanner();
                     SharedResourcePool.Instance.mBarCodeReader.DoScan = true;
@@ -359,11 +359,11 @@ namespace AT.UI
         {
             try
             {
-                this.btnBack.Size = new System.Drawing.Size(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                this.btnBack.Size = new System.Drawing.Size(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                 this.btnBack.Location = new Point(Screen.PrimaryScreen.Bounds.Location.X, Screen.PrimaryScreen.WorkingArea.Height - this.btnBack.Height);
 
                 this.btnReplace.Visible = true;
-                this.btnReplace.Size = new System.Drawing.Size(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                this.btnReplace.Size = new System.Drawing.Size(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                 this.btnReplace.Location = new System.Drawing.Point(Screen.PrimaryScreen.Bounds.X + this.btnBack.Size.Width, Screen.PrimaryScreen.WorkingArea.Height - this.btnReplace.Height);
 
             }
@@ -443,8 +443,7 @@ namespace AT.UI
                 FreeReaderEX();
                 this.Dispose();
                 this.Close();
-                Process procs = Process.GetCurrentProcess();
-                procs.Dispose();
+                Process.GetCurrentProcess().Dispose();
                 Process.GetCurrentProcess().Close();
             }
             catch (Exception ex)

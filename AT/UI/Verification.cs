@@ -260,10 +260,10 @@ namespace AT.UI
                 txtBarCode = new TextBox();
                 btnVerify = new Button();
                 lblShipMsg.Text = "Scan Barcode of item to verify.";
-                lblShipMsg.Size = new Size(Screen.PrimaryScreen.Bounds.Width, 20);
+                lblShipMsg.Size = new Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightLbl);
                 lblShipMsg.Location = new Point(Screen.PrimaryScreen.Bounds.Top, objHeaderPanel.Bounds.Bottom + lblShipMsg.Bounds.Height / 2);
                 txtBarCode.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 35 / 100, 20);
-                txtBarCode.Location = new Point(Screen.PrimaryScreen.Bounds.Location.X + 20, lblShipMsg.Bounds.Bottom + 4);
+                txtBarCode.Location = new Point(Screen.PrimaryScreen.Bounds.Location.X + PADDINGX, lblShipMsg.Bounds.Bottom + 4);
                 btnVerify.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 80 / 100, 26);
                 btnVerify.Location = new Point(txtBarCode.Right + 10, lblShipMsg.Bounds.Bottom + 4);
                 btnVerify.BackColor = SharedResourcePool.Instance.ThemeBackColor;
@@ -282,7 +282,7 @@ namespace AT.UI
                 btnTrack.BackColor = SharedResourcePool.Instance.ThemeBackColor;
                 btnTrack.ForeColor = SharedResourcePool.Instance.ThemeTextColor;
                 btnTrack.Name = "btnTrack";
-                btnTrack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                btnTrack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                 btnTrack.TabIndex = 4;
                 if (SharedResourcePool.Instance.strOperationID == "IN" ||
                     SharedResourcePool.Instance.strOperationID == "OUT")
@@ -300,11 +300,11 @@ namespace AT.UI
                 btnBack.Name = "btnBack";
                 if (!btnTrack.Visible)
                 {
-                    btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, 40);
+                    btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightBtn);
                 }
                 else
                 {
-                    btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                    btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                 }
                 btnBack.TabIndex = 5;
                 btnBack.Location = new Point(Screen.PrimaryScreen.Bounds.Location.X, Screen.PrimaryScreen.WorkingArea.Height - btnBack.Height);
@@ -318,16 +318,16 @@ namespace AT.UI
                 lblScannedTag.ForeColor = SharedResourcePool.Instance.ThemeBackColor;
                 lblScannedTag.Location = new Point(3, 55);
                 lblScannedTag.Name = "lblScannedTag";
-                lblScannedTag.Size = new Size(240, 20);
+                lblScannedTag.Size = new Size(240, SharedResourcePool.HeightLbl);
                 lblScannedTag.Text = string.Empty;
                 lblScannedTag.TextAlign = ContentAlignment.TopCenter;
 
 
                 Controls.Add(lblShipMsg);
-                Controls.Add(btnBack as Control);
-                Controls.Add(btnTrack as Control);
-                Controls.Add(txtBarCode as Control);
-                Controls.Add(btnVerify as Control);
+                Controls.Add(btnBack);
+                Controls.Add(btnTrack);
+                Controls.Add(txtBarCode);
+                Controls.Add(btnVerify);
                 ResumeLayout();
             }
             catch (Exception)
@@ -397,7 +397,7 @@ namespace AT.UI
         {
             try
             {
-                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, 40);
+                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightBtn);
                 btnTrack.Visible = false;
             }
             catch (Exception)
@@ -447,11 +447,11 @@ namespace AT.UI
         {
             try
             {
-                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                 btnBack.Location = new Point(Screen.PrimaryScreen.Bounds.Location.X, Screen.PrimaryScreen.WorkingArea.Height - btnBack.Height);
                 btnTrack.Visible = true;
 
-                btnTrack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                btnTrack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                 btnTrack.Location = new Point(Screen.PrimaryScreen.Bounds.X + btnBack.Size.Width, Screen.PrimaryScreen.WorkingArea.Height - btnTrack.Height);
             }
             catch (Exception)
@@ -876,12 +876,12 @@ namespace AT.UI
             try
             {
                 this.SuspendLayout();
-                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                 btnTrack.Location = new Point(Screen.PrimaryScreen.Bounds.X + btnBack.Size.Width, Screen.PrimaryScreen.Bounds.Height - btnTrack.Height);
                 btnTrack.Visible = true;
                 this.ResumeLayout();
-                if (SharedResourcePool.Instance.RawTag.ToLower().StartsWith("TP".ToLower()) ||
-                    SharedResourcePool.Instance.RawTag.ToLower().StartsWith("ASN".ToLower()))
+                if (SharedResourcePool.Instance.RawTag.ToLower().StartsWith(SharedResourcePool.MATCHCHARTP.ToLower()) ||
+                    SharedResourcePool.Instance.RawTag.ToLower().StartsWith(SharedResourcePool.MATCHCHARASN.ToLower()))
                 {
 
                     lblName.Text = "To Location";
@@ -968,7 +968,7 @@ namespace AT.UI
 
                 btnTrack.Visible = false;
 
-                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, 40);
+                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightBtn);
 
                 btnTrack.Location = new Point(Screen.PrimaryScreen.Bounds.X + btnBack.Size.Width, Screen.PrimaryScreen.WorkingArea.Height - btnTrack.Height);
 
@@ -1017,7 +1017,7 @@ namespace AT.UI
                 lblVolume.Location = new Point(panelVerification.Bounds.Left + 5, lblQuantity.Bounds.Bottom + lblVolume.Height / 2);
                 lblStatus.Location = new Point(panelVerification.Bounds.Left + 5, lblVolume.Bounds.Bottom + lblStatus.Height / 2);
 
-                lblNameRes.Size = new Size(Screen.PrimaryScreen.Bounds.Width - lblNameRes.Bounds.Left, 20);
+                lblNameRes.Size = new Size(Screen.PrimaryScreen.Bounds.Width - lblNameRes.Bounds.Left, SharedResourcePool.HeightLbl);
                 lblNameRes.Location = new Point(lblName.Bounds.Right + lblName.Bounds.Height, lblName.Height);
                 lblQuantityRes.Location = new Point(lblQuantity.Bounds.Right + lblName.Bounds.Height, lblName.Bounds.Bottom + lblName.Height / 2);
                 lblVolumeRes.Location = new Point(lblVolume.Bounds.Right + lblName.Bounds.Height, lblQuantity.Bounds.Bottom + lblName.Height / 2);
@@ -1028,13 +1028,13 @@ namespace AT.UI
                 //This region introduce special processing for track and trace requirement.
                 //If the document is TP which carries multiple items then the layout would be different. 
                 //Accomodate multiple line length for text 
-                if (SharedResourcePool.Instance.RawTag.ToLower().StartsWith("TP".ToLower()) ||
-                    SharedResourcePool.Instance.RawTag.ToLower().StartsWith("ASN".ToLower()))
+                if (SharedResourcePool.Instance.RawTag.ToLower().StartsWith(SharedResourcePool.MATCHCHARTP.ToLower()) ||
+                    SharedResourcePool.Instance.RawTag.ToLower().StartsWith(SharedResourcePool.MATCHCHARASN.ToLower()))
                 {
                     lblName.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 40);
-                    lblQuantity.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 20);
+                    lblQuantity.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, SharedResourcePool.HeightLbl);
                     lblVolume.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 40);
-                    lblStatus.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 20);
+                    lblStatus.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, SharedResourcePool.HeightLbl);
                     lblNameRes.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 40);
                     lblVolumeRes.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 40);
                     lblName.Location = new Point(panelVerification.Bounds.Left + 5, 20);
@@ -1045,17 +1045,17 @@ namespace AT.UI
                     lblQuantityRes.Location = new Point(lblQuantity.Bounds.Right + 20, lblName.Bounds.Bottom + 4);
                     lblVolumeRes.Location = new Point(lblVolume.Bounds.Right + 20, lblQuantity.Bounds.Bottom + 4);
                     lblStatusRes.Location = new Point(lblStatus.Bounds.Right + 20, lblVolume.Bounds.Bottom + 4);
-                    btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, 40);
+                    btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightBtn);
                     btnTrack.Visible = false;
                 }
                 else
                 {
-                    lblName.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 20);
-                    lblQuantity.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 20);
-                    lblVolume.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 20);
-                    lblStatus.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 20);
-                    lblNameRes.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 20);
-                    lblVolumeRes.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, 20);
+                    lblName.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, SharedResourcePool.HeightLbl);
+                    lblQuantity.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, SharedResourcePool.HeightLbl);
+                    lblVolume.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, SharedResourcePool.HeightLbl);
+                    lblStatus.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, SharedResourcePool.HeightLbl);
+                    lblNameRes.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, SharedResourcePool.HeightLbl);
+                    lblVolumeRes.Size = new Size(Screen.PrimaryScreen.Bounds.Width - Screen.PrimaryScreen.Bounds.Width * 60 / 100, SharedResourcePool.HeightLbl);
                     lblName.Location = new Point(panelVerification.Bounds.Left + 5, 20);
                     lblQuantity.Location = new Point(panelVerification.Bounds.Left + 5, lblName.Bounds.Bottom + 10);
                     lblVolume.Location = new Point(panelVerification.Bounds.Left + 5, lblQuantity.Bounds.Bottom + 10);
@@ -1064,7 +1064,7 @@ namespace AT.UI
                     lblQuantityRes.Location = new Point(lblQuantity.Bounds.Right + 20, lblName.Bounds.Bottom + 10);
                     lblVolumeRes.Location = new Point(lblVolume.Bounds.Right + 20, lblQuantity.Bounds.Bottom + 10);
                     lblStatusRes.Location = new Point(lblStatus.Bounds.Right + 20, lblVolume.Bounds.Bottom + 10);
-                    btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                    btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                     btnTrack.Visible = true;
                 }
 
@@ -1129,8 +1129,7 @@ namespace AT.UI
                 //Close the current form
                 this.Close();
 
-                Process currProcess = Process.GetCurrentProcess();
-                currProcess.Dispose();
+                Process.GetCurrentProcess().Dispose();
                 Process.GetCurrentProcess().Close();
             }
             catch (Exception)
