@@ -174,17 +174,17 @@ namespace AT.UI
                 btnBack.Focus();
                 #region Scanners
 
-                if (SharedResourcePool.Instance.RawTag.ToLower().StartsWith("TP".ToLower()))
+                if (SharedResourcePool.Instance.RawTag.ToLower().StartsWith(SharedResourcePool.MATCHCHARTP.ToLower()))
                 {
                     OnTPScanned(SharedResourcePool.Instance.RawTag);
                 }
 
-                else if (SharedResourcePool.Instance.RawTag.ToLower().StartsWith("IM".ToLower()))
+                else if (SharedResourcePool.Instance.RawTag.ToLower().StartsWith(SharedResourcePool.MATCHCHARIMPORTPERMIT.ToLower()))
                 {
                     OnIPScanned(SharedResourcePool.Instance.RawTag);
 
                 }
-                else if (SharedResourcePool.Instance.RawTag.ToLower().StartsWith("ID".ToLower()))
+                else if (SharedResourcePool.Instance.RawTag.ToLower().StartsWith(SharedResourcePool.MATCHCHARINTERDEPOT.ToLower()))
                 {
                     OnIDTScanned(SharedResourcePool.Instance.RawTag);
                 }
@@ -199,7 +199,7 @@ namespace AT.UI
         {
             try
             {
-                SharedResourcePool.Instance.RawTag = "ASN" + SharedResourcePool.Instance.RawTag;
+                SharedResourcePool.Instance.RawTag = SharedResourcePool.MATCHCHARASN + SharedResourcePool.Instance.RawTag;
                 SharedResourcePool.Instance.mTransitDamageASN = txtASN.Text = SharedResourcePool.Instance.RawTag;
 
             }
@@ -223,7 +223,7 @@ namespace AT.UI
         {
             try
             {
-                SharedResourcePool.Instance.RawTag = "ASN" + SharedResourcePool.Instance.RawTag;
+                SharedResourcePool.Instance.RawTag = SharedResourcePool.MATCHCHARASN + SharedResourcePool.Instance.RawTag;
                 SharedResourcePool.Instance.mTransitDamageASN = txtASN.Text = SharedResourcePool.Instance.RawTag;
             }
             catch (Exception)
