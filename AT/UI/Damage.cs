@@ -534,7 +534,7 @@ namespace AT.UI
             string strScannedType = string.Empty;
             try
             {
-                if (SharedResourcePool.Instance.mDamageType == 2)
+                if (SharedResourcePool.Instance.mDamageType == (int)SharedResourcePool.DamageType.BOTTLE)
                 {
                     strScannedType = "Item";
                 }
@@ -663,7 +663,7 @@ namespace AT.UI
                     return;
                 }
 
-                if (SharedResourcePool.Instance.mDamageType == 2)//check for item
+                if (SharedResourcePool.Instance.mDamageType == (int)SharedResourcePool.DamageType.BOTTLE)//check for item
                 {
                     ItemDamage(SharedResourcePool.Instance.RawTag);
                 }

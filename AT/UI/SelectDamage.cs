@@ -304,7 +304,7 @@ namespace AT.UI
                     return;
                 }
                 SharedResourcePool.Instance.mTransitDamageASN = txtASN.Text;
-                SharedResourcePool.Instance.mDamageType = 2; //Item
+                SharedResourcePool.Instance.mDamageType = (int)SharedResourcePool.DamageType.BOTTLE; //Item
                 NavigateToNextFrm();
             }
             catch (Exception)
@@ -321,7 +321,7 @@ namespace AT.UI
                     return;
                 }
                 SharedResourcePool.Instance.mTransitDamageASN = txtASN.Text;
-                SharedResourcePool.Instance.mDamageType = 1; //Case
+                SharedResourcePool.Instance.mDamageType = (int)SharedResourcePool.DamageType.CASE; //Case
                 NavigateToNextFrm();
             }
             catch (Exception)
