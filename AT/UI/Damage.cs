@@ -657,7 +657,7 @@ namespace AT.UI
             {
                 this.panelVerification.Visible = false;
 
-                SharedResourcePool.Instance.RawTag = (string)tags[0];
+                SharedResourcePool.Instance.RawTag = tags[0];
                 if (IsTagInMap(SharedResourcePool.Instance.RawTag) == true)
                 {
                     return;
