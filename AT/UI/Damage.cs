@@ -48,13 +48,13 @@ namespace AT.UI
 
         string tagId = string.Empty;
 
-        DamageHandler objEventRePack;
+        DamageHandler objEventDamage;
 
         public delegate void UpdatedUI();
 
         public Damage()
         {
-            objEventRePack = new DamageHandler();
+            objEventDamage = new DamageHandler();
 
             InitializeComponent();
             objHeaderPanel.HeaderText.Text = "Damaged";
@@ -728,7 +728,7 @@ namespace AT.UI
                     }
                 }
 
-                if (objEventRePack.GetVerifyCase(strID, "case"))
+                if (objEventDamage.GetVerifyCase(strID, "case"))
                 {
                     UpdateData();
                     mainGrid.Visible = true;
@@ -772,7 +772,7 @@ namespace AT.UI
                     }
                 }
 
-                if (objEventRePack.GetVerifyCase(strID, "Item"))
+                if (objEventDamage.GetVerifyCase(strID, "Item"))
                 {
                     UpdateData();
                     mainGrid.Visible = true;
@@ -829,11 +829,11 @@ namespace AT.UI
                 if (SharedResourcePool.Instance.mTransitDamageASN != string.Empty)
                 {
                     szTagIds = tagId + "&asnid=" + SharedResourcePool.Instance.mTransitDamageASN;
-                    sStr = objEventRePack.CompleteDamage(szTagIds, strScannedType);
+                    sStr = objEventDamage.CompleteDamage(szTagIds, strScannedType);
                 }
                 else
                 {
-                    sStr = objEventRePack.CompleteDamage(tagId,strScannedType);
+                    sStr = objEventDamage.CompleteDamage(tagId,strScannedType);
                 }
 
                     if (sStr == "Success")
