@@ -278,13 +278,13 @@ namespace AT.UI
                     return;
                 }
 
-                if (SharedResourcePool.Instance.RawTag.StartsWith("890"))
+                if (SharedResourcePool.Instance.RawTag.StartsWith(SharedResourcePool.MATCHCHARCASE))
                 {
                     OnCaseIDScanned(SharedResourcePool.Instance.RawTag);
                 }
-                else if (SharedResourcePool.Instance.RawTag.StartsWith("TP") || SharedResourcePool.Instance.RawTag.StartsWith("ID"))
+                else if (SharedResourcePool.Instance.RawTag.StartsWith(SharedResourcePool.MATCHCHARTP) || SharedResourcePool.Instance.RawTag.StartsWith(SharedResourcePool.MATCHCHARINTERDEPOT))
                 {
-                    mAsnId = "ASN" + SharedResourcePool.Instance.RawTag;
+                    mAsnId = SharedResourcePool.MATCHCHARASN + SharedResourcePool.Instance.RawTag;
                     OnASNIDScanned(mAsnId);
                 }
                 else
