@@ -128,19 +128,19 @@ namespace AT.UI
                 btnBack.BackColor = SharedResourcePool.Instance.ThemeBackColor;
                 btnBack.ForeColor = SharedResourcePool.Instance.ThemeTextColor;
                 lblShipMsg.Name = "lblShipMsg";
-                lblShipMsg.Size = new Size(Screen.PrimaryScreen.Bounds.Width, 20);
+                lblShipMsg.Size = new Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightLbl);
                 lblShipMsg.TextAlign = ContentAlignment.TopCenter;
                 lblShipMsg.Location = new Point(Screen.PrimaryScreen.Bounds.Top, objHeaderPanel.Bounds.Bottom);
                 #endregion
 
                 #region CountMsg Label
-                lblCountMsg.Size = new Size((Screen.PrimaryScreen.Bounds.Width * 2) / 3, 20);
+                lblCountMsg.Size = new Size((Screen.PrimaryScreen.Bounds.Width * 2) / 3, SharedResourcePool.HeightLbl);
                 lblCountMsg.TextAlign = ContentAlignment.TopLeft;
                 
                 lblCountMsg.Location = new Point(lblShipMsg.Bounds.X + lblShipMsg.Height, lblShipMsg.Bottom);
                 lblCountMsg.Text = "Total damage performed:";
 
-                lblCount.Size = new Size((Screen.PrimaryScreen.Bounds.Width) / 5, 20);
+                lblCount.Size = new Size((Screen.PrimaryScreen.Bounds.Width) / 5, SharedResourcePool.HeightLbl);
                 lblCount.TextAlign = ContentAlignment.TopCenter;
 
                 lblCount.Location = new Point(lblCountMsg.Right, lblCountMsg.Top);        
@@ -154,7 +154,7 @@ namespace AT.UI
                 #region exit buttons
                 btnBack.Name = "btnBack";
 
-                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width /2, 40);
+                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width /2, SharedResourcePool.HeightBtn);
                 btnBack.TabIndex = 5;
                 btnBack.Location = new Point(Screen.PrimaryScreen.Bounds.Location.X, Screen.PrimaryScreen.WorkingArea.Height - btnBack.Height);    
 
@@ -168,7 +168,7 @@ namespace AT.UI
 
                 btnDamage.Name = "btnSubmit";
 
-                btnDamage.Size = new Size(Screen.PrimaryScreen.Bounds.Width /2, 40);
+                btnDamage.Size = new Size(Screen.PrimaryScreen.Bounds.Width /2, SharedResourcePool.HeightBtn);
 
                 btnDamage.TabIndex = 4;
                 btnDamage.Text = "Submit";
@@ -315,7 +315,7 @@ namespace AT.UI
                 this.panelVerification.Location = new Point(Screen.PrimaryScreen.Bounds.X, lblShipMsg.Bounds.Bottom + lblShipMsg.Bounds.Height / 2);
                 this.panelVerification.BackColor = Color.Beige;
                 this.panelVerification.Name = "panelVerification";
-                this.btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, 40);
+                this.btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightBtn);
                 this.btnDamage.Visible = false;
 
                 this.lblErrorMsg.Font = new System.Drawing.Font("Tahoma", 15F, System.Drawing.FontStyle.Bold);
@@ -392,8 +392,8 @@ namespace AT.UI
                 {
                     objDataTable.Rows.Add(new object[] { SharedResourcePool.Instance.mDamageCaseList[intcount].CaseID, SharedResourcePool.Instance.mDamageCaseList[intcount].Name });
                 }
-                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
-                btnDamage.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
+                btnDamage.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
 
                 btnBack.Visible = true;
                 btnDamage.Visible = true;
@@ -432,7 +432,7 @@ namespace AT.UI
                 this.panelDamageType.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width, mainGrid.Height - 26);
 
                 lblDamageType.Text = "Select damage type.";
-                lblDamageType.Size = new Size(this.panelDamageType.Width, 20);
+                lblDamageType.Size = new Size(this.panelDamageType.Width, SharedResourcePool.HeightLbl);
                 lblDamageType.Location = new Point(this.panelDamageType.Bounds.Left, 20);
                 lblDamageType.TextAlign = ContentAlignment.TopCenter;
                 lblDamageType.Font = lblShipMsg.Font = new Font("Tahoma", 10, FontStyle.Bold);
