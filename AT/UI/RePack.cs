@@ -114,13 +114,13 @@ namespace AT.UI
                 lblShipMsg.Font = new Font("Tahoma", 10, FontStyle.Bold);
                 lblShipMsg.Text = "Scan Case to Re-Pack";
                 lblShipMsg.TextAlign = ContentAlignment.MiddleCenter;
-                lblShipMsg.Size = new Size(Screen.PrimaryScreen.Bounds.Width, 20);
+                lblShipMsg.Size = new Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightLbl);
                 lblShipMsg.Location = new Point(Screen.PrimaryScreen.Bounds.Top, objHeaderPanel.Bounds.Bottom + lblShipMsg.Bounds.Height / 2);
 
                 lblCaseId.Font = new Font("Tahoma", 10, FontStyle.Bold);
                 lblCaseId.Text = "Case Id : ";
                 lblCaseId.TextAlign = ContentAlignment.MiddleCenter;
-                lblCaseId.Size = new Size(Screen.PrimaryScreen.Bounds.Width, 20);
+                lblCaseId.Size = new Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightLbl);
                 lblCaseId.Location = new Point(Screen.PrimaryScreen.Bounds.Top, lblShipMsg.Bounds.Bottom + lblShipMsg.Bounds.Height / 4);
                 lblCaseId.Visible = false;
 
@@ -128,7 +128,7 @@ namespace AT.UI
                 lblEQty.Text = String.Empty;
                 lblEQty.ForeColor = Color.Blue;
                 lblEQty.TextAlign = ContentAlignment.MiddleCenter;
-                lblEQty.Size = new Size(Screen.PrimaryScreen.Bounds.Width * 20 / 100, 20);
+                lblEQty.Size = new Size(Screen.PrimaryScreen.Bounds.Width * 20 / 100, SharedResourcePool.HeightLbl);
                 lblEQty.Location = new Point(Screen.PrimaryScreen.Bounds.Top, lblShipMsg.Bounds.Bottom + lblShipMsg.Bounds.Height / 4);
                 lblEQty.Visible = false;
 
@@ -136,7 +136,7 @@ namespace AT.UI
                 lblSQty.Text = String.Empty;
                 lblSQty.ForeColor = Color.Red;
                 lblSQty.TextAlign = ContentAlignment.MiddleCenter;
-                lblSQty.Size = new Size(Screen.PrimaryScreen.Bounds.Width * 20 / 100, 20);
+                lblSQty.Size = new Size(Screen.PrimaryScreen.Bounds.Width * 20 / 100, SharedResourcePool.HeightLbl);
                 lblSQty.Location = new Point(Screen.PrimaryScreen.Bounds.Width - lblSQty.Width, lblShipMsg.Bounds.Bottom + lblShipMsg.Bounds.Height / 4);
                 lblSQty.Visible = false;
 
@@ -144,7 +144,7 @@ namespace AT.UI
                 btnBack.BackColor = Data.SharedResourcePool.Instance.ThemeBackColor;
                 btnBack.ForeColor = Data.SharedResourcePool.Instance.ThemeTextColor;
                 btnBack.Name = "btnBack";
-                btnBack.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width, 40);
+                btnBack.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightBtn);
 
                 btnBack.TabIndex = 5;
                 btnBack.Location = new System.Drawing.Point(Screen.PrimaryScreen.Bounds.Location.X, Screen.PrimaryScreen.WorkingArea.Height - btnBack.Height);
@@ -156,7 +156,7 @@ namespace AT.UI
                 btnRePack.BackColor = Data.SharedResourcePool.Instance.ThemeBackColor;
                 btnRePack.ForeColor = Data.SharedResourcePool.Instance.ThemeTextColor;
                 btnRePack.Name = "btnRePack";
-                btnRePack.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                btnRePack.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                 btnRePack.TabIndex = 4;
                 btnRePack.Text = "Re-Pack";
                 btnRePack.Font = new Font("Tahoma", 11, FontStyle.Bold);
@@ -166,7 +166,7 @@ namespace AT.UI
                 lblScannedTag.ForeColor = Data.SharedResourcePool.Instance.ThemeBackColor;
                 lblScannedTag.Location = new System.Drawing.Point(3, 55);
                 lblScannedTag.Name = "lblScannedTag";
-                lblScannedTag.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width, 20);
+                lblScannedTag.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightLbl);
                 lblScannedTag.Text = String.Empty;
                 lblScannedTag.TextAlign = ContentAlignment.MiddleCenter;
 
@@ -454,7 +454,7 @@ namespace AT.UI
                 lblCaseId.Text = SharedResourcePool.Instance.RepackCaseID;
                 lblEQty.Text = SharedResourcePool.Instance.mRePackItem.EQty;
                 lblSQty.Text = SharedResourcePool.Instance.mRePackItem.SQty;
-                btnBack.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                btnBack.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                 btnRePack.Location = new System.Drawing.Point(Screen.PrimaryScreen.Bounds.X + btnBack.Size.Width, Screen.PrimaryScreen.WorkingArea.Height - btnRePack.Height);
                 btnRePack.Visible = true;
                 lblCaseId.Visible = true;                
@@ -532,7 +532,7 @@ namespace AT.UI
                 panelRePack.BackColor = Color.Beige;
                 panelRePack.Name = "panelRePack";
 
-                btnBack.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width, 40);
+                btnBack.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightBtn);
                 lblErrorMsg.Font = new Font("Tahoma", 15, FontStyle.Bold);
                 lblErrorMsg.Text = "Invalid Item Scanned !";
                 lblErrorMsg.ForeColor = Color.Red;
