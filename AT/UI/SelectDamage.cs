@@ -83,7 +83,7 @@ namespace AT.UI
                 btnBack.Font = new Font("Tahoma", 11F, FontStyle.Bold);
                 btnBack.ForeColor = SharedResourcePool.Instance.ThemeTextColor;
                 btnBack.Name = "btnBack";
-                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, 40);
+                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightBtn);
                 btnBack.TabIndex = 3;
                 btnBack.Text = "Back";
                 btnBack.Location = new Point(Screen.PrimaryScreen.Bounds.Left,Screen.PrimaryScreen.WorkingArea.Height - btnBack.Height);
