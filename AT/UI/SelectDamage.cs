@@ -83,7 +83,7 @@ namespace AT.UI
                 btnBack.Font = new Font("Tahoma", 11F, FontStyle.Bold);
                 btnBack.ForeColor = SharedResourcePool.Instance.ThemeTextColor;
                 btnBack.Name = "btnBack";
-                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, 40);
+                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightBtn);
                 btnBack.TabIndex = 3;
                 btnBack.Text = "Back";
                 btnBack.Location = new Point(Screen.PrimaryScreen.Bounds.Left,Screen.PrimaryScreen.WorkingArea.Height - btnBack.Height);
@@ -174,17 +174,17 @@ namespace AT.UI
                 btnBack.Focus();
                 #region Scanners
 
-                if (SharedResourcePool.Instance.RawTag.ToLower().StartsWith("TP".ToLower()))
+                if (SharedResourcePool.Instance.RawTag.ToLower().StartsWith(SharedResourcePool.MATCHCHARTP.ToLower()))
                 {
                     OnTPScanned(SharedResourcePool.Instance.RawTag);
                 }
 
-                else if (SharedResourcePool.Instance.RawTag.ToLower().StartsWith("IM".ToLower()))
+                else if (SharedResourcePool.Instance.RawTag.ToLower().StartsWith(SharedResourcePool.MATCHCHARIMPORTPERMIT.ToLower()))
                 {
                     OnIPScanned(SharedResourcePool.Instance.RawTag);
 
                 }
-                else if (SharedResourcePool.Instance.RawTag.ToLower().StartsWith("ID".ToLower()))
+                else if (SharedResourcePool.Instance.RawTag.ToLower().StartsWith(SharedResourcePool.MATCHCHARINTERDEPOT.ToLower()))
                 {
                     OnIDTScanned(SharedResourcePool.Instance.RawTag);
                 }
@@ -199,7 +199,7 @@ namespace AT.UI
         {
             try
             {
-                SharedResourcePool.Instance.RawTag = "ASN" + SharedResourcePool.Instance.RawTag;
+                SharedResourcePool.Instance.RawTag = SharedResourcePool.MATCHCHARASN + SharedResourcePool.Instance.RawTag;
                 SharedResourcePool.Instance.mTransitDamageASN = txtASN.Text = SharedResourcePool.Instance.RawTag;
 
             }
@@ -223,7 +223,7 @@ namespace AT.UI
         {
             try
             {
-                SharedResourcePool.Instance.RawTag = "ASN" + SharedResourcePool.Instance.RawTag;
+                SharedResourcePool.Instance.RawTag = SharedResourcePool.MATCHCHARASN + SharedResourcePool.Instance.RawTag;
                 SharedResourcePool.Instance.mTransitDamageASN = txtASN.Text = SharedResourcePool.Instance.RawTag;
             }
             catch (Exception)
@@ -304,7 +304,7 @@ namespace AT.UI
                     return;
                 }
                 SharedResourcePool.Instance.mTransitDamageASN = txtASN.Text;
-                SharedResourcePool.Instance.mDamageType = 2; //Item
+                SharedResourcePool.Instance.mDamageType = (int)SharedResourcePool.DamageType.BOTTLE; //Item
                 NavigateToNextFrm();
             }
             catch (Exception)
@@ -321,7 +321,7 @@ namespace AT.UI
                     return;
                 }
                 SharedResourcePool.Instance.mTransitDamageASN = txtASN.Text;
-                SharedResourcePool.Instance.mDamageType = 1; //Case
+                SharedResourcePool.Instance.mDamageType = (int)SharedResourcePool.DamageType.CASE; //Case
                 NavigateToNextFrm();
             }
             catch (Exception)
