@@ -327,11 +327,11 @@ namespace AT.UI
                 {
                     return;
                 }                
-                if (SharedResourcePool.Instance.RawTag.StartsWith("890"))
+                if (SharedResourcePool.Instance.RawTag.StartsWith(SharedResourcePool.MATCHCHARCASE))
                     OnCaseIDScanned(SharedResourcePool.Instance.RawTag);
-                else if (SharedResourcePool.Instance.RawTag.StartsWith("TP") || SharedResourcePool.Instance.RawTag.StartsWith("ID"))
+                else if (SharedResourcePool.Instance.RawTag.StartsWith(SharedResourcePool.MATCHCHARTP) || SharedResourcePool.Instance.RawTag.StartsWith(SharedResourcePool.MATCHCHARINTERDEPOT))
                 {
-                    OnASNIDScanned("ASN" + SharedResourcePool.Instance.RawTag);
+                    OnASNIDScanned(SharedResourcePool.MATCHCHARASN + SharedResourcePool.Instance.RawTag);
                 }
                 else
                     OnItemIDScanned(SharedResourcePool.Instance.RawTag);
@@ -600,7 +600,7 @@ namespace AT.UI
         {
             try
             {
-                if ((objSortageHandle.mShortageSHlist[e.Row].ToString()).StartsWith("ASN") || ((objSortageHandle.mShortageSHlist[e.Row].ToString()).StartsWith("ID")))
+                if ((objSortageHandle.mShortageSHlist[e.Row].ToString()).StartsWith(SharedResourcePool.MATCHCHARASN) || ((objSortageHandle.mShortageSHlist[e.Row].ToString()).StartsWith(SharedResourcePool.MATCHCHARINTERDEPOT)))
                 {
                     e.MeetsCriteria = true;
                 }
