@@ -148,7 +148,7 @@ namespace AT.UI
                 lblShipMsg.Font = new Font("Tahoma", 10, FontStyle.Bold);
                 lblShipMsg.Text = "Scan Case for Shortage";
                 lblShipMsg.TextAlign = ContentAlignment.MiddleCenter;
-                lblShipMsg.Size = new Size(Screen.PrimaryScreen.Bounds.Width, 20);
+                lblShipMsg.Size = new Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightLbl);
                 lblShipMsg.Location = new Point(Screen.PrimaryScreen.Bounds.Top, objHeaderPanel.Bounds.Bottom + lblShipMsg.Bounds.Height/2);
 
                 #endregion
@@ -157,7 +157,7 @@ namespace AT.UI
                 lblCaseId.Font = new Font("Tahoma", 10, FontStyle.Bold);
                 lblCaseId.Text = "Case Id : ";
                 lblCaseId.TextAlign = ContentAlignment.MiddleCenter;
-                lblCaseId.Size = new Size(Screen.PrimaryScreen.Bounds.Width, 20);
+                lblCaseId.Size = new Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightLbl);
                 lblCaseId.Location = new Point(Screen.PrimaryScreen.Bounds.Top, lblShipMsg.Bounds.Bottom + lblShipMsg.Bounds.Height / 4);
 
                 #endregion
@@ -167,7 +167,7 @@ namespace AT.UI
                 lblEQty.Text = string.Empty;
                 lblEQty.ForeColor = Color.Blue;
                 lblEQty.TextAlign = ContentAlignment.MiddleCenter;
-                lblEQty.Size = new Size((Screen.PrimaryScreen.Bounds.Width * 20 / 100), 20);
+                lblEQty.Size = new Size((Screen.PrimaryScreen.Bounds.Width * 20 / 100), SharedResourcePool.HeightLbl);
                 lblEQty.Location = new Point(Screen.PrimaryScreen.Bounds.Top, lblShipMsg.Bounds.Bottom + lblShipMsg.Bounds.Height / 4);
                 lblEQty.Visible = false;
 
@@ -178,7 +178,7 @@ namespace AT.UI
                 lblSQty.Text = string.Empty;
                 lblSQty.ForeColor = Color.Red;
                 lblSQty.TextAlign = ContentAlignment.MiddleCenter;
-                lblSQty.Size = new Size((Screen.PrimaryScreen.Bounds.Width * 20 / 100), 20);
+                lblSQty.Size = new Size((Screen.PrimaryScreen.Bounds.Width * 20 / 100), SharedResourcePool.HeightLbl);
                 lblSQty.Location = new Point((Screen.PrimaryScreen.Bounds.Width - lblSQty.Width), lblShipMsg.Bounds.Bottom + lblShipMsg.Bounds.Height / 4);
                 lblSQty.Visible = false;
 
@@ -189,7 +189,7 @@ namespace AT.UI
                 btnBack.BackColor = SharedResourcePool.Instance.ThemeBackColor;
                 btnBack.ForeColor = SharedResourcePool.Instance.ThemeTextColor;
                 btnBack.Name = "btnBack";
-                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, 40);
+                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightBtn);
                 btnBack.TabIndex = 5;
                 btnBack.Location = new Point(Screen.PrimaryScreen.Bounds.Location.X, Screen.PrimaryScreen.WorkingArea.Height - btnBack.Height);
                 btnBack.Font = new Font("Tahoma", 11, FontStyle.Bold);
@@ -204,7 +204,7 @@ namespace AT.UI
                 btnSubmit.BackColor = SharedResourcePool.Instance.ThemeBackColor;
                 btnSubmit.ForeColor = SharedResourcePool.Instance.ThemeTextColor;
                 btnSubmit.Name = "btnSubmit";
-                btnSubmit.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                btnSubmit.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                 btnSubmit.TabIndex = 4;
                 btnSubmit.Text = "Submit";
                 btnSubmit.Font = new Font("Tahoma", 11, FontStyle.Bold);
@@ -217,7 +217,7 @@ namespace AT.UI
                 lblScannedTag.ForeColor = SharedResourcePool.Instance.ThemeBackColor;
                 lblScannedTag.Location = new Point(3, 55);
                 lblScannedTag.Name = "lblScannedTag";
-                lblScannedTag.Size = new Size(Screen.PrimaryScreen.Bounds.Width, 20);
+                lblScannedTag.Size = new Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightLbl);
                 lblScannedTag.Text = string.Empty;
                 lblScannedTag.TextAlign = ContentAlignment.MiddleCenter;
 
@@ -437,7 +437,7 @@ namespace AT.UI
                 lblCaseId.Text = mCaseId;
                 lblEQty.Text = Data.SharedResourcePool.Instance.mRePackItem.EQty;
                 lblSQty.Text = Data.SharedResourcePool.Instance.mRePackItem.SQty;
-                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
+                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, SharedResourcePool.HeightBtn);
                 btnSubmit.Location = new Point(Screen.PrimaryScreen.Bounds.X + btnBack.Size.Width, Screen.PrimaryScreen.WorkingArea.Height - btnSubmit.Height);
                 btnSubmit.Visible = true;
                 lblCaseId.Visible = true;
@@ -503,7 +503,7 @@ namespace AT.UI
                 panelSortage.Location = new Point(Screen.PrimaryScreen.Bounds.X, lblCaseId.Bounds.Bottom + lblCaseId.Bounds.Height / 2);
                 panelSortage.BackColor = Color.Beige;
                 panelSortage.Name = "panelRePack";
-                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, 40);
+                btnBack.Size = new Size(Screen.PrimaryScreen.Bounds.Width, SharedResourcePool.HeightBtn);
                 lblErrorMsg.Font = new Font("Tahoma", 15, FontStyle.Bold);
                 lblErrorMsg.Text = "Invalid Item Scanned !";
                 lblErrorMsg.ForeColor = Color.Red;
