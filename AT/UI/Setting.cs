@@ -190,7 +190,7 @@ namespace AT.UI
             this.lblIP.Name = "lblIP";
             this.lblIP.Text = "IP Address";
 
-            this.lblIP.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width * 40 / 100 + leftPadding, 20);
+            this.lblIP.Size = new System.Drawing.Size(Screen.PrimaryScreen.Bounds.Width * 40 / 100 + leftPadding, Data.SharedResourcePool.HeightLbl);
             this.lblIP.Location = new System.Drawing.Point(Screen.PrimaryScreen.Bounds.X + leftPadding, 
                 Screen.PrimaryScreen.WorkingArea.Height / 8);
 
@@ -200,7 +200,7 @@ namespace AT.UI
             this.lblHandHeldID.Name = "lblHandHeldID";
             this.lblHandHeldID.Text = "Device ID";
 
-            this.lblHandHeldID.Size = new Size(lblIP.Bounds.Width, 20);
+            this.lblHandHeldID.Size = new Size(lblIP.Bounds.Width, Data.SharedResourcePool.HeightLbl);
             this.lblHandHeldID.Location = new System.Drawing.Point(Screen.PrimaryScreen.Bounds.X + leftPadding,
                 lblIP.Bounds.Bottom + lblIP.Height / 2);
 
@@ -212,7 +212,7 @@ namespace AT.UI
             this.lblLocType.Name = "lblLocType";
             this.lblLocType.Text = "Location Type";
 
-            this.lblLocType.Size = new Size(lblIP.Bounds.Width, 20);
+            this.lblLocType.Size = new Size(lblIP.Bounds.Width, Data.SharedResourcePool.HeightLbl);
             this.lblLocType.Location = new System.Drawing.Point(Screen.PrimaryScreen.Bounds.X + leftPadding,
                 lblHandHeldID.Bounds.Bottom + lblIP.Height / 2);
 
@@ -223,7 +223,7 @@ namespace AT.UI
             this.lblLease.Name = "lblLease";
             this.lblLease.Text = "State";
 
-            this.lblLease.Size = new Size(lblIP.Bounds.Width, 20);
+            this.lblLease.Size = new Size(lblIP.Bounds.Width, Data.SharedResourcePool.HeightLbl);
             this.lblLease.Location = new System.Drawing.Point(Screen.PrimaryScreen.Bounds.X + leftPadding,
                 lblLocType.Bounds.Bottom + lblIP.Height / 2);
 
@@ -297,7 +297,7 @@ namespace AT.UI
 
            
 
-            this.btnCancel.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
+            this.btnCancel.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, Data.SharedResourcePool.HeightBtn);
             this.btnCancel.Location = new Point(Screen.PrimaryScreen.Bounds.X,
                 Screen.PrimaryScreen.WorkingArea.Height - btnCancel.Height);
             this.btnCancel.Click += new EventHandler(btnCancel_Click);
@@ -312,7 +312,7 @@ namespace AT.UI
             this.btnSubmit.Text = "Submit";
             this.btnSubmit.Click += new EventHandler(btnSubmit_Click);
 
-            this.btnSubmit.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, 40);
+            this.btnSubmit.Size = new Size(Screen.PrimaryScreen.Bounds.Width / 2, Data.SharedResourcePool.HeightBtn);
             this.btnSubmit.Location = new Point(btnSubmit.Size.Width,
                 Screen.PrimaryScreen.WorkingArea.Height - btnSubmit.Height);
 
@@ -327,7 +327,7 @@ namespace AT.UI
             this.btnUpdate.Text = "Check for update..";
             this.btnUpdate.Click += new EventHandler(btnUpdate_Click);
 
-            this.btnUpdate.Size = new Size(this.cmbLocation.Right - leftPadding, 40);
+            this.btnUpdate.Size = new Size(this.cmbLocation.Right - leftPadding, Data.SharedResourcePool.HeightBtn);
             this.btnUpdate.Location = new System.Drawing.Point(Screen.PrimaryScreen.Bounds.X + leftPadding,
                 lblLease.Bottom + lblLease.Height / 2);
 
