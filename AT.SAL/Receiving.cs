@@ -121,7 +121,7 @@ namespace AT.SAL
         private object ScanBarcode(string strRawTag)
         {
             Data.SharedResourcePool.Instance.Error = string.Empty;
-            if (strRawTag.StartsWith("890"))
+            if (strRawTag.StartsWith(SharedResourcePool.MATCHCHARCASE))
                 return GetDetail(URIValidateCaseBarcode + Data.SharedResourcePool.Instance.mSelectedReceiveTP.ID + "&casebarcode=" + strRawTag);
             if (strRawTag.Length == 17)
                 return GetDetail(URIValidateCaseBarcode + Data.SharedResourcePool.Instance.mSelectedReceiveTP.ID + "&shcode=" + strRawTag);

@@ -156,7 +156,7 @@ namespace AT.SAL
                     Data.SharedResourcePool.Instance.mShipDataListNew = new List<Data.SharedResourcePool.ShipData>();
                 Data.SharedResourcePool.ShipData itemShip;
                 object _objRes;
-                if (strRawTag.StartsWith("890"))
+                if (strRawTag.StartsWith(SharedResourcePool.MATCHCHARCASE))
                 _objRes = GetDetail(URIValidateCaseBarcodeNew + Data.SharedResourcePool.Instance.mSelectedShipTP.ID + "&casebarcode=" + strRawTag);
                 else if(strRawTag.Length == 17)
                 _objRes = GetDetail(URIValidateCaseBarcodeNew + Data.SharedResourcePool.Instance.mSelectedShipTP.ID + "&shcode=" + strRawTag);
