@@ -31,8 +31,6 @@ namespace AT.SAL
                 else
                 Data.SharedResourcePool.Instance.mShipTPList = new List<Data.SharedResourcePool.TransportPermit>();
 
-                string[] _arrKeys = { "created_time", "valid_period", "vehicle_no", "source_loc_id", "status", "destination_loc_id", "synced", "tpid" };
-                
                 _tblDataSet.Columns.Add("tp_id");
                 _tblDataSet.Columns.Add("to_location");
                 _tblDataSet.Columns.Add("truck_no");
@@ -41,11 +39,11 @@ namespace AT.SAL
                 {
                             Data.SharedResourcePool.TransportPermit _objTransport = new SharedResourcePool.TransportPermit();
 
-                            _objTransport.StartTime = ((Hashtable)((ArrayList)_objRes)[i])[_arrKeys[0]].ToString();
-                            _objTransport.ValidPeriod = ((Hashtable)((ArrayList)_objRes)[i])[_arrKeys[1]].ToString();
-                            _objTransport.VehicleNo = ((Hashtable)((ArrayList)_objRes)[i])[_arrKeys[2]].ToString();
-                            _objTransport.SourceLocID = ((Hashtable)((ArrayList)_objRes)[i])[_arrKeys[3]].ToString();
-                            _objTransport.Status = ((Hashtable)((ArrayList)_objRes)[i])[_arrKeys[4]].ToString();
+                            _objTransport.StartTime = ((Hashtable)((ArrayList)_objRes)[i])["created_time"].ToString();
+                            _objTransport.ValidPeriod = ((Hashtable)((ArrayList)_objRes)[i])["valid_period"].ToString();
+                            _objTransport.VehicleNo = ((Hashtable)((ArrayList)_objRes)[i])["vehicle_no"].ToString();
+                            _objTransport.SourceLocID = ((Hashtable)((ArrayList)_objRes)[i])["source_loc_id"].ToString();
+                            _objTransport.Status = ((Hashtable)((ArrayList)_objRes)[i])["status"].ToString();
 
                             if (_objTransport.Status == "14")//Loading Completed
                             {
@@ -57,9 +55,9 @@ namespace AT.SAL
                                 _objTransport.Pending = true;
                             }
 
-                            _objTransport.DestinationLocID = ((Hashtable)((ArrayList)_objRes)[i])[_arrKeys[5]].ToString();
-                            _objTransport.Synced = ((Hashtable)((ArrayList)_objRes)[i])[_arrKeys[6]].ToString();
-                            _objTransport.ID = ((Hashtable)((ArrayList)_objRes)[i])[_arrKeys[7]].ToString();
+                            _objTransport.DestinationLocID = ((Hashtable)((ArrayList)_objRes)[i])["destination_loc_id"].ToString();
+                            _objTransport.Synced = ((Hashtable)((ArrayList)_objRes)[i])["synced"].ToString();
+                            _objTransport.ID = ((Hashtable)((ArrayList)_objRes)[i])["tpid"].ToString();
 
                             Data.SharedResourcePool.Instance.mShipTPList.Add(_objTransport);
 
