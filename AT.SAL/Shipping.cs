@@ -160,7 +160,6 @@ namespace AT.SAL
                 _objRes = GetDetail(URIValidateCaseBarcodeNew + Data.SharedResourcePool.Instance.mSelectedShipTP.ID + "&shcode=" + strRawTag);
                 else
                 {
-                    _objRes = null;
                     return false;
                 }
                 string strType = string.Empty;
@@ -239,8 +238,7 @@ namespace AT.SAL
                 if (_objRes.GetType().Name == "Hashtable")
                 {
                     Hashtable _hst = (Hashtable)_objRes;		
-                    string strType = string.Empty;
-                    strType = _hst["type"].ToString();
+                    string strType = _hst["type"].ToString();
                     if (strType == "false")
                     {
                         return false;
