@@ -121,7 +121,6 @@ namespace AT.SAL
 
                 if (_objRes.GetType().Name == "Hashtable")
                 {
-                    _hst = (Hashtable)_objRes;
                     string strType = _hst["type"].ToString();
 
                     if (strType == "Error")
