@@ -24,15 +24,15 @@ namespace AT.SAL
                         URI = URIDistRePack;
                     else if (Data.SharedResourcePool.Instance.HHoperatingLoc.ToUpper() == "DEPOT")
                         URI = URIDepoRePack;
-                    Hashtable hTableResponse = new Hashtable();
-                    hTableResponse.Add("casebarcode", Data.SharedResourcePool.Instance.RepackCaseID);
-                    hTableResponse.Add("shcount", ItemList.Count);
-                    hTableResponse.Add("shcode", ItemList);
-                    hTableResponse.Add("asnid", asnId);
+                    Hashtable hTableRequest = new Hashtable();
+                    hTableRequest.Add("casebarcode", Data.SharedResourcePool.Instance.RepackCaseID);
+                    hTableRequest.Add("shcount", ItemList.Count);
+                    hTableRequest.Add("shcode", ItemList);
+                    hTableRequest.Add("asnid", asnId);
                     _strType = string.Empty;
                     HttpWebRequest _objReq = (HttpWebRequest)System.Net.WebRequest.Create(URI);
                     _objReq.Method = "POST";
-                    byte[] _arrData = Encoding.UTF8.GetBytes(JSON.JsonEncode(hTableResponse));
+                    byte[] _arrData = Encoding.UTF8.GetBytes(JSON.JsonEncode(hTableRequest));
                     _objReq.ContentType = "text/json; charset=UTF-8";
                     _objReq.Accept = "text/json";
                     _objReq.ContentLength = _arrData.Length;
@@ -46,7 +46,7 @@ namespace AT.SAL
                     {
                         strResult = sr.ReadToEnd();
                     }
-                    hTableResponse.Clear();
+                    hTableRequest.Clear();
                     if (strResult != null)
                     {
                         object _objRepObj = JSON.JsonDecode(strResult);

@@ -255,14 +255,14 @@ namespace AT.SAL
             }
         }
 
-        public bool Complete(Hashtable hTableResponse)
+        public bool Complete(Hashtable hTableRequest)
         {
             try
             {
                 string _strType = string.Empty;
                 HttpWebRequest _objReq = (HttpWebRequest)System.Net.WebRequest.Create(this.URIAssociateCaseBarcodesWithTPNew + Data.SharedResourcePool.Instance.mSelectedShipTP.ID);
                 _objReq.Method = "POST";
-                byte[] _arrData = Encoding.UTF8.GetBytes(JSON.JsonEncode(hTableResponse));
+                byte[] _arrData = Encoding.UTF8.GetBytes(JSON.JsonEncode(hTableRequest));
                 _objReq.ContentType = "text/json; charset=UTF-8";
                 _objReq.Accept = "text/json";
                 _objReq.ContentLength = _arrData.Length;
