@@ -78,13 +78,13 @@ namespace AT.SAL
         /// <summary>
         /// Get case Item detail
         /// </summary>
-        public bool GetCaseItemDetail(string strTP, out string ProductCode)
+        public bool GetCaseItemDetail(string strCaseID, out string ProductCode)
         {
             ProductCode = string.Empty;
             
             try
             {
-                object response = GetDetail(URIShortInCaseDesc + strTP);
+                object response = GetDetail(URIShortInCaseDesc + strCaseID);
                 Hashtable htResult = (Hashtable)response;
 
                 ProductCode = htResult["prodtype"].ToString();
@@ -99,10 +99,10 @@ namespace AT.SAL
                     {
                         mShortageSHlist = new ArrayList();
                     }
-                    ArrayList tpArry = (ArrayList)htResult["shcode"];
-                    for (int j = 0; j < tpArry.Count; j++)
+                    ArrayList shList = (ArrayList)htResult["shcode"];
+                    for (int j = 0; j < shList.Count; j++)
                     {
-                        string _sh = tpArry[j].ToString();
+                        string _sh = shList[j].ToString();
                         mShortageSHlist.Add(_sh);
                     }
                 }
