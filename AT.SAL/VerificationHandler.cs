@@ -91,11 +91,11 @@ namespace AT.SAL
                     item = new SharedResourcePool.Track();
                     if (d.Key.Equals("Products"))
                     {
-                        ArrayList listtps = (ArrayList)hash["Products"];
-                        for (int j = 0; j < listtps.Count; j++)
+                        ArrayList listProducts = (ArrayList)hash["Products"];
+                        for (int j = 0; j < listProducts.Count; j++)
                         {
                             item = new SharedResourcePool.Track();
-                            Hashtable h = (Hashtable)listtps[j];
+                            Hashtable h = (Hashtable)listProducts[j];
                             item.Location = h["type"].ToString();
                             item.Operaton = h["count"].ToString();
                             SharedResourcePool.Instance.mTrackList.Add(item);
