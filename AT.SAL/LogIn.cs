@@ -45,14 +45,14 @@ namespace AT.SAL
         {
             try
             {
-                object responseString = JSON.JsonDecode(resp);
-                if (responseString.GetType().Name == "ArrayList")
+                object responseFromServer = JSON.JsonDecode(resp);
+                if (responseFromServer.GetType().Name == "ArrayList")
                 {
-                    FillList(responseString);
+                    FillList(responseFromServer);
                 }
                 else
                 {
-                    FillTable(responseString);
+                    FillTable(responseFromServer);
                 }
 
             }
