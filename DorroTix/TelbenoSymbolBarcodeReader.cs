@@ -28,7 +28,7 @@ namespace DorroTix
 
         private Reader.CallbackFunc tagIdCb = null;
 
-        private TelbenoSymbolBarcodeReader.TriggerStateCallbackFunc tagIdCb2 = null;
+        private TelbenoSymbolBarcodeReader.TriggerStateCallbackFunc triggerStateCb = null;
 
         private Symbol.Audio.Controller MyAudioController = null;
 
@@ -113,18 +113,18 @@ namespace DorroTix
             {
                 if (evt.NewState == TriggerState.Pressed)
                 {
-                    if (tagIdCb2 != null)
+                    if (triggerStateCb != null)
                     {
-                        tagIdCb2.Invoke((int)TriggerState.Pressed);
+                        triggerStateCb.Invoke((int)TriggerState.Pressed);
                     }
                 }
                 else
                 {
                     if (evt.NewState == TriggerState.Released)
                     {
-                        if (tagIdCb2 != null)
+                        if (triggerStateCb != null)
                         {
-                            tagIdCb2.Invoke((int)TriggerState.Released);
+                            triggerStateCb.Invoke((int)TriggerState.Released);
                         }
                     }
                 }
@@ -510,12 +510,12 @@ namespace DorroTix
             {
                 if (trigerCallbackFunc != null)
                 {
-                    tagIdCb2 = trigerCallbackFunc;
+                    triggerStateCb = trigerCallbackFunc;
                     return 0;
                 }
                 else
                 {
-                    tagIdCb2 = null;
+                    triggerStateCb = null;
                     return -1;
                 }
             }
