@@ -16,7 +16,7 @@ namespace AT.SAL
         private string URICancelTransaction = Data.SharedResourcePool.Instance.URI_SERVICES + "ResetCaseBarcodesWithASN?format=json&asnid=";
         private string URIReceiveASN = Data.SharedResourcePool.Instance.URI_SERVICES + "ReceiveASN?format=json&asnid=";
 
-        public void GetAsnDetail()
+        public void GetAsnList()
         {
             try
             {

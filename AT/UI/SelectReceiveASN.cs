@@ -61,7 +61,7 @@ namespace AT.UI
 				//
 				// Retrieve the ASN details and fill the grid
 				objGetAsnEventHandler=new Receiving();
-				objGetAsnEventHandler.GetAsnDetail();
+				objGetAsnEventHandler.GetAsnList();
 				UpdateData();
 			}
 			catch(Exception){}

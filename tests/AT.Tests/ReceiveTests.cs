@@ -17,7 +17,7 @@ namespace AT.Tests
         private static string Status(string asn)
         {
             SharedResourcePool.Instance.ShowComplete = true;
-            return Ui.Run(() => { new Receiving().GetAsnDetail(); return SharedResourcePool.Instance.mRecieveTPList.Find(t => t.ID == asn).Status; });
+            return Ui.Run(() => { new Receiving().GetAsnList(); return SharedResourcePool.Instance.mRecieveTPList.Find(t => t.ID == asn).Status; });
         }
 
         [Fact]
@@ -69,11 +69,11 @@ namespace AT.Tests
         [Fact]
         public void TheASNListShowsReceivedASNsOnlyWithShowComplete()
         {
-            Ui.Run(() => new Receiving().GetAsnDetail());
+            Ui.Run(() => new Receiving().GetAsnList());
             Assert.Equal(new[] { "ASN1001", "ASN1002" }, SharedResourcePool.Instance.mRecieveTPList.ConvertAll(t => t.ID));
 
             SharedResourcePool.Instance.ShowComplete = true;
-            Ui.Run(() => new Receiving().GetAsnDetail());
+            Ui.Run(() => new Receiving().GetAsnList());
             Assert.True(SharedResourcePool.Instance.mRecieveTPList.Find(t => t.ID == "ASN1003").Completed);
         }
     }
