@@ -684,7 +684,7 @@ namespace AT.UI
 		{
 			try
 			{
-				if(intTriggerState == 65280)
+				if(intTriggerState == 0xFF00)
 				{
 					//c# .net compact framework version trigger implementation
 					SharedResourcePool.Instance.mBarCodeReader.OpenScanner();
